@@ -4,6 +4,11 @@ using UnityEngine.Purchasing;
 
 public abstract class ShopManager : MonoBehaviour
 {
+    /// <summary>
+    /// Pack numbers as stored under "BuyPackage_N"; FullPackage unlocks the other two.
+    /// </summary>
+    public enum PackType { Cam, Effect, FullPackage }
+
     [Header("Select target store")]
     public StoreName Store;
     public PurchaseItem[] PurchaseItems;
@@ -92,6 +97,11 @@ public abstract class ShopManager : MonoBehaviour
     public static bool PackagePurchased(int num_package)
     {
         return PlayerPrefs.GetInt("BuyPackage_" + num_package) == 1;
+    }
+
+    public static bool PackagePurchased(PackType pack)
+    {
+        return PackagePurchased((int)pack);
     }
 
     private void FixedUpdate()

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 
 [AddComponentMenu("Unity IAP/Demo")]
 public class ShoppingManagement : MonoBehaviour, IStoreListener

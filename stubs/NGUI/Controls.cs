@@ -1,0 +1,100 @@
+// Stand-in for the engine UI toolkit's UIButton and UISlider: a click runs onClick, a value change runs onChange.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+    // The button being clicked while its onClick runs.
+    public static UIButton current;
+
+    public GameObject tweenTarget;
+    public Color defaultColor = Color.white;
+    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
+    public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+    public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+    public float duration = 0.2f;
+    public string normalSprite;
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    bool mEnabledWithoutCollider = true;
+
+    // Enabled behaviour and, when the object has a collider, an enabled collider (setting it sets the collider).
+    public bool isEnabled
+    {
+        get
+        {
+            if (!enabled) return false;
+            Collider col = GetComponent<Collider>();
+            return col != null ? col.enabled : mEnabledWithoutCollider;
+        }
+        set
+        {
+            Collider col = GetComponent<Collider>();
+            if (col != null) col.enabled = value;
+            else mEnabledWithoutCollider = value;
+        }
+    }
+
+    protected virtual void Awake()
+    {
+        if (tweenTarget == null) tweenTarget = gameObject;
+    }
+
+    protected virtual void OnClick()
+    {
+        if (!isEnabled) return;
+        UIButton before = current;
+        current = this;
+        try
+        {
+            EventDelegate.Execute(onClick);
+        }
+        finally
+        {
+            current = before;
+        }
+    }
+}
+
+public class UISlider : MonoBehaviour
+{
+    // The slider whose onChange is running.
+    public static UISlider current;
+
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set
+        {
+            float v = Mathf.Clamp01(value);
+            if (v == mValue) return;
+            mValue = v;
+            if (enabled && gameObject.activeInHierarchy) Notify();
+        }
+    }
+
+    // Like the toolkit, a slider reports its value once when it starts.
+    protected virtual void Start()
+    {
+        Notify();
+    }
+
+    void Notify()
+    {
+        if (!EventDelegate.IsValid(onChange)) return;
+        UISlider before = current;
+        current = this;
+        try
+        {
+            EventDelegate.Execute(onChange);
+        }
+        finally
+        {
+            current = before;
+        }
+    }
+}

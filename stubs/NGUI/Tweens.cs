@@ -1,0 +1,231 @@
+// Stand-in for the engine UI toolkit's tweens: UITweener and TweenPosition, TweenAlpha, TweenScale, TweenRotation.
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+    public enum Style { Once, Loop, PingPong }
+
+    public enum Direction { Reverse = -1, Forward = 1 }
+
+    // The tween whose onFinished is running.
+    public static UITweener current;
+
+    public Style style = Style.Once;
+    public AnimationCurve animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+    public float duration = 1f;
+    public float delay;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+    float mFactor;
+    float mSign = 1f;
+    bool mStarted;
+    float mDelayLeft;
+
+    // Progress 0..1 (before the curve).
+    public float tweenFactor
+    {
+        get { return mFactor; }
+        set { mFactor = Mathf.Clamp01(value); }
+    }
+
+    public Direction direction
+    {
+        get { return mSign < 0f ? Direction.Reverse : Direction.Forward; }
+    }
+
+    // Factor change per second; a zero duration finishes in one step.
+    float amountPerDelta
+    {
+        get { return (duration > 0f ? 1f / duration : 1000f) * mSign; }
+    }
+
+    // An enabled tween plays when its object starts.
+    protected virtual void Start()
+    {
+        Update();
+    }
+
+    protected virtual void Update()
+    {
+        float delta = Time.unscaledDeltaTime;
+        if (!mStarted)
+        {
+            mStarted = true;
+            mDelayLeft = delay;
+        }
+        if (mDelayLeft > 0f)
+        {
+            mDelayLeft -= delta;
+            return;
+        }
+
+        mFactor += amountPerDelta * delta;
+        if (style == Style.Loop)
+        {
+            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
+        }
+        else if (style == Style.PingPong)
+        {
+            if (mFactor > 1f)
+            {
+                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
+                mSign = -mSign;
+            }
+            else if (mFactor < 0f)
+            {
+                mFactor = -mFactor;
+                mFactor -= Mathf.Floor(mFactor);
+                mSign = -mSign;
+            }
+        }
+
+        if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+        {
+            mFactor = Mathf.Clamp01(mFactor);
+            Sample(mFactor, true);
+            enabled = false;
+            UITweener before = current;
+            current = this;
+            try
+            {
+                EventDelegate.Execute(onFinished);
+            }
+            finally
+            {
+                current = before;
+            }
+        }
+        else
+        {
+            Sample(mFactor, false);
+        }
+    }
+
+    protected virtual void OnDisable()
+    {
+        mStarted = false;
+    }
+
+    public void Sample(float factor, bool isFinished)
+    {
+        float val = Mathf.Clamp01(factor);
+        OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
+    }
+
+    // Enables the tween and moves it toward the end (forward) or the start (reverse) from where it is.
+    public void Play(bool forward = true)
+    {
+        mSign = forward ? 1f : -1f;
+        enabled = true;
+        Update();
+    }
+
+    public void PlayForward()
+    {
+        Play(true);
+    }
+
+    public void PlayReverse()
+    {
+        Play(false);
+    }
+
+    // Back to the start of the current direction, sampled there.
+    public void ResetToBeginning()
+    {
+        mStarted = false;
+        mFactor = mSign < 0f ? 1f : 0f;
+        Sample(mFactor, false);
+    }
+
+    protected abstract void OnUpdate(float factor, bool isFinished);
+}
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    public Vector3 value
+    {
+        get { return transform.localPosition; }
+        set { transform.localPosition = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+    }
+}
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    public Vector3 value
+    {
+        get { return transform.localScale; }
+        set { transform.localScale = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+    }
+}
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    public Quaternion value
+    {
+        get { return transform.localRotation; }
+        set { transform.localRotation = value; }
+    }
+
+    // Euler angles are interpolated one by one, so a tween from 0 to 360 makes a full turn.
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = Quaternion.Euler(from * (1f - factor) + to * factor);
+    }
+}
+
+// Fades the rect (widget or panel) on its object, else the first one below it.
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    UIRect mRect;
+
+    UIRect rect
+    {
+        get
+        {
+            if (mRect == null)
+            {
+                mRect = GetComponent<UIRect>();
+                if (mRect == null) mRect = GetComponentInChildren<UIRect>();
+            }
+            return mRect;
+        }
+    }
+
+    public float value
+    {
+        get { return rect != null ? rect.alpha : 1f; }
+        set
+        {
+            if (rect != null) rect.alpha = value;
+        }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = Mathf.Lerp(from, to, factor);
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the engine's Input: keys and the pointer position, fed by the host.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, Comma, Minus, Period, Slash, Equals,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow, DownArrow, RightArrow, LeftArrow,
+        LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt, LeftCommand, RightCommand
+    }
+
+    public static class Input
+    {
+        static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
+
+        public static Vector3 mousePosition { get; private set; }
+
+        internal static void Reset()
+        {
+            held.Clear();
+            mousePosition = Vector3.zero;
+        }
+
+        // Host side: a key goes down (GetKeyDown is true in the next frame) or up.
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (!down)
+                held.Remove(key);
+            else if (!held.ContainsKey(key))
+                held[key] = Time.frameCount + 1;
+        }
+
+        public static void SetMousePosition(Vector3 position) => mousePosition = position;
+
+        public static bool GetKey(KeyCode key) => held.ContainsKey(key);
+        public static bool GetKeyDown(KeyCode key) => held.TryGetValue(key, out int frame) && frame == Time.frameCount;
+    }
+}

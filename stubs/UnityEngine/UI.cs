@@ -1,0 +1,7 @@
+// Stand-in for the engine's UI Selectable, which ShoppingManagement only declares a field of.
+namespace UnityEngine.UI
+{
+    public class Selectable : MonoBehaviour
+    {
+    }
+}

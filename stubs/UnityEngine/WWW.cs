@@ -1,0 +1,149 @@
+// Stand-in for the engine's WWW download (audio/media API): file:// reads at once, http(s) requests run in the background with a short time-out.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction
+    {
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
+
+        readonly Dictionary<AudioType, AudioClip> clips = new Dictionary<AudioType, AudioClip>();
+        volatile bool done;
+        string errorValue;
+        byte[] bytesValue = Array.Empty<byte>();
+
+        public WWW(string url)
+        {
+            this.url = url;
+            if (url == null)
+                Finish(null, "URL is null");
+            else if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                ReadFile(url.Substring("file://".Length));
+            else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                Task.Run(() => Request(url));
+            else
+                Finish(null, "Unsupported URL");
+        }
+
+        public string url { get; }
+        public bool isDone => done;
+        public float progress => done ? 1 : 0;
+        /// <summary>Null while running and on success.</summary>
+        public string error => done ? errorValue : null;
+        public byte[] bytes => done ? bytesValue : Array.Empty<byte>();
+        public string text
+        {
+            get
+            {
+                byte[] b = bytes;
+                int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+            }
+        }
+        public override bool keepWaiting => !done;
+
+        /// <summary>The clip decoded with the type the URL's extension suggests (content sniffed otherwise).</summary>
+        public AudioClip audioClip => GetAudioClip(true, false, TypeFromUrl());
+
+        public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, TypeFromUrl());
+        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, TypeFromUrl());
+
+        /// <summary>Decodes WAV or MPEG (other types: guessed from the content); null before completion, on error or when decoding fails.</summary>
+        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
+        {
+            if (!done || errorValue != null)
+                return null;
+            if (clips.TryGetValue(audioType, out AudioClip clip) && clip != null)
+                return clip;
+            using (var memory = new MemoryStream(bytesValue, false))
+                clip = AudioClip.Decode(memory, audioType, ClipName());
+            clips[audioType] = clip;
+            return clip;
+        }
+
+        void Finish(byte[] data, string err)
+        {
+            bytesValue = data ?? Array.Empty<byte>();
+            errorValue = err;
+            done = true;
+        }
+
+        void ReadFile(string path)
+        {
+            // "file:///C:/x" names a drive path on Windows.
+            if (path.Length >= 3 && path[0] == '/' && path[2] == ':')
+                path = path.Substring(1);
+            if (path.Length == 0)
+            {
+                Finish(null, "Couldn't open file (empty path)");
+                return;
+            }
+            if (!File.Exists(path))
+            {
+                string unescaped = Uri.UnescapeDataString(path);
+                if (!File.Exists(unescaped))
+                {
+                    Finish(null, "Couldn't open file " + path);
+                    return;
+                }
+                path = unescaped;
+            }
+            try
+            {
+                Finish(File.ReadAllBytes(path), null);
+            }
+            catch (Exception e)
+            {
+                Finish(null, "Couldn't open file " + path + ": " + e.Message);
+            }
+        }
+
+        async Task Request(string address)
+        {
+            try
+            {
+                using (HttpResponseMessage response = await http.GetAsync(address))
+                {
+                    byte[] data = await response.Content.ReadAsByteArrayAsync();
+                    Finish(data, response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
+                }
+            }
+            catch (TaskCanceledException)
+            {
+                Finish(null, "Request timeout");
+            }
+            catch (Exception e)
+            {
+                Finish(null, "Cannot connect to destination host: " + e.Message);
+            }
+        }
+
+        string PathOfUrl()
+        {
+            string u = url ?? "";
+            if (u.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                return u;
+            int cut = u.IndexOfAny(new[] { '?', '#' });
+            return cut >= 0 ? u.Substring(0, cut) : u;
+        }
+
+        string ClipName()
+        {
+            string path = PathOfUrl();
+            string file = path.Substring(path.LastIndexOf('/') + 1);
+            return Path.GetFileNameWithoutExtension(Uri.UnescapeDataString(file));
+        }
+
+        AudioType TypeFromUrl()
+        {
+            string ext = Path.GetExtension(PathOfUrl()).ToLowerInvariant();
+            return ext == ".wav" ? AudioType.WAV : ext == ".mp3" ? AudioType.MPEG : AudioType.UNKNOWN;
+        }
+    }
+}
