@@ -77,9 +77,8 @@ public class AudioListenerRecorder : MonoBehaviour {
 	public void StopRecording() {
 		if (recOutput) {
 			recOutput = false;
-			// The sample count passed is the raw interleaved count, and the clip is declared with
-			// 2 channels, so the capture is assumed to be stereo.
-			AudioClip clip = AudioClip.Create ("recorded", buffer.Count, 2, outputRate, false, false);
+			// The capture is interleaved stereo, so the clip takes half the sample count as frames.
+			AudioClip clip = AudioClip.Create ("recorded", buffer.Count / 2, 2, outputRate, false, false);
 			clip.SetData (buffer.ToArray (), 0);
 			GameObject.Find ("UI Root").GetComponent<AudioSource> ().clip = clip;
 			PlayerPrefs.SetInt ("hasRec", 1);

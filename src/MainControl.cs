@@ -181,9 +181,8 @@ public class MainControl : MonoBehaviour
 
 			if (curSong == -2) 
 			{
-				// With no added tracks, curSong becomes songs.Length, which is out of range for
-				// songs[] unless later logic changes it.
-				curSong = GetComponent<SoundPack> ().songs.Length;
+				// With no added tracks, wrap to the last right-deck song, at songs.Length - 2.
+				curSong = GetComponent<SoundPack> ().songs.Length - 2;
 			}
 			if (curSong == -1 && (GameObject.Find("LeftPlaylist").transform.GetChild(0).transform.GetChild(0).transform.childCount > GetComponent<SoundPack> ().songs.Length/2)) 
 			{

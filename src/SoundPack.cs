@@ -198,6 +198,7 @@ public class SoundPack : MonoBehaviour
     void Start()
     {
         LoadRes();
+        LoadRes2();
         nameTrack = new List<string>();
         songs = new AudioClip[10];
 
