@@ -134,4 +134,10 @@ public class FullScreenBannerController : MonoBehaviour
 	{
 		EventDelegate.Add(pauseScreen.GetComponentInChildren<UIButton>().onClick, UnpauseApp);	
 	}
+
+	private void OnDestroy()
+	{
+		AMEvents.Ad.Interstitial.Impression -= InterstitialImpression;
+		AMEvents.Ad.Banner.Click -= BannerClick;
+	}
 }

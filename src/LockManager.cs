@@ -13,6 +13,10 @@ public class LockManager : MonoBehaviour {
         Unlock();
 	}
 
+    void OnDestroy () {
+        ShoppingManagement.UnlockContent -= Unlock;
+    }
+
     void Unlock () {
         // Eleven presets with the camera pack, otherwise one.
         Presets.maxPresetNum = ShopManager.PackagePurchased(ShopManager.PackType.Cam) ? 11 : 1;

@@ -104,6 +104,11 @@ public abstract class ShopManager : MonoBehaviour
         return PackagePurchased((int)pack);
     }
 
+    private void OnDestroy()
+    {
+        ShoppingManagement.UnlockContent -= UnlockContent;
+    }
+
     private void FixedUpdate()
     {
         CloseBtn.GetComponent<BoxCollider>().size = new Vector4 (CloseBtn.GetComponent<UITexture>().width * 12, CloseBtn.GetComponent<UITexture>().height * 3, 1);
