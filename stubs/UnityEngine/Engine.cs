@@ -268,6 +268,11 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var co = new Coroutine { owner = owner, routine = routine };
+            if (owner.destroyed || !owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return co;
+            }
             coroutines.Add(co);
             Advance(co);
             return co;
