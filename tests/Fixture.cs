@@ -26,6 +26,23 @@ public abstract class Fixture : IDisposable
         }
     }
 
+    // Loads a scene of the host as the program does and settles it.
+    protected static void Load(int scene)
+    {
+        Scenes.Register();
+        Engine.LoadScene(scene);
+        Engine.Step();
+    }
+
+    // Types commands as a user would, through the host's interpreter.
+    protected static void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+            Commands.Run(command);
+    }
+
+    protected static T Get<T>(string path) => Commands.Resolve(path).GetComponent<T>();
+
     public void Dispose()
     {
         Engine.Reset();
