@@ -1,0 +1,119 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PlaylistTests : MainFixture
+{
+    static float X(string path) => Commands.Resolve(path).transform.localPosition.x;
+
+    static float Y(string path) => Commands.Resolve(path).transform.localPosition.y;
+
+    static string Label(string side, int i) => Row(side, i).GetComponentInChildren<UILabel>().text;
+
+    [Fact]
+    public void Job06_PlaylistsNameTheDecksSongsAndARowClickPlaysAndHighlightsIt()
+    {
+        Load(1);
+        Run("wait 0.6");
+        Assert.Equal("Preset4 Song 1", Label("Right", 0));
+        Assert.Equal("Preset4 Song 3", Label("Right", 1));
+        Assert.Equal("Preset4 Song 2", Label("Left", 0));
+        Assert.Equal("Preset4 Song 4", Label("Left", 1));
+        Assert.Null(Row("Right", 2));
+
+        Run("click RightPlaylist/Scroll View/Grid/#1");
+        Assert.Equal("Preset4 Song 3", Song("Right"));
+        Assert.Equal(2, CurSong("Right"));
+        Assert.True(Disk("Right").isPlaying);
+        Assert.Equal("Pause", Sprite("RightControls/PlayBtn"));
+        Assert.True(Lit("Right", 1));
+        Assert.False(Lit("Right", 0));
+
+        Run("click RightPlaylist/Scroll View/Grid/#0");
+        Assert.Equal("Preset4 Song 1", Song("Right"));
+        Assert.True(Lit("Right", 0));
+        Assert.False(Lit("Right", 1));
+        Assert.Null(Song("Left"));
+    }
+
+    [Fact]
+    public void Job06_PanelButtonsSlidePanelsInAndOutAndCloseTheOthers()
+    {
+        Load(1);
+        Run("wait 0.6");
+        Assert.Equal(1285, X("RightPlaylist"));
+        Run("click RightPlaylistBtn", "wait 0.4");
+        Assert.Equal(640, X("RightPlaylist"));
+
+        Run("click LeftPlaylistBtn", "wait 0.4");
+        Assert.Equal(-640, X("LeftPlaylist"));
+        Assert.Equal(1285, X("RightPlaylist"));
+        Assert.False(Get<OtherButtonControl>("RightPlaylistBtn").state);
+
+        Run("click RightEffectsBtn", "wait 0.4");
+        Assert.Equal(640, X("RightEffects"));
+        Assert.Equal(-1285, X("LeftPlaylist"));
+
+        Run("click Pads2Btn", "wait 0.4");
+        Assert.Equal(-432, Y("Pads2"));
+        Run("click Pads1Btn", "wait 0.4");
+        Assert.Equal(-432, Y("Pads1"));
+        Assert.Equal(-648, Y("Pads2"));
+
+        Run("click Closer", "wait 0.4");
+        Assert.Equal(-648, Y("Pads1"));
+        Assert.Equal(1285, X("RightEffects"));
+        Assert.False(Get<OtherButtonControl>("Pads1Btn").state);
+        Assert.False(Get<OtherButtonControl>("RightEffectsBtn").state);
+
+        Run("click LeftPlaylistBtn", "wait 0.4", "click LeftPlaylistBtn", "wait 0.4");
+        Assert.Equal(-1285, X("LeftPlaylist"));
+    }
+
+    [Fact]
+    public void Job07_APickedFileBecomesARowOfThatDeckWhoseClickLoadsAndPlaysIt()
+    {
+        Load(1);
+        AddTrack("Right", "mine.wav");
+        Assert.Null(Commands.Resolve("PopupOpenFile(Clone)"));
+        Assert.Equal("LoadedTrack(Clone)", Row("Right", 2).name);
+        Assert.Equal("mine.wav", Row("Right", 2).GetComponentInChildren<UILabel>().text);
+        Assert.Null(Row("Left", 2));
+
+        Run("click RightPlaylist/Scroll View/Grid/#2", "wait 0.5");
+        Assert.Equal("mine", Song("Right"));
+        Assert.Equal(8f, Disk("Right").clip.length);
+        Assert.True(Disk("Right").isPlaying);
+        Assert.Equal(30, CurSong("Right"));
+        Assert.True(Lit("Right", 2));
+        Assert.False(Lit("Right", 0));
+        Assert.Equal("Pause", Sprite("RightControls/PlayBtn"));
+    }
+
+    [Fact]
+    public void Job07_TheDialogListsFoldersAndSoundFilesUpTo38MBAndFillsTheLeftDeckFromItsButton()
+    {
+        Directory.CreateDirectory(Path.Combine(DataPath, "sub"));
+        Directory.CreateDirectory(Path.Combine(DataPath, ".hidden"));
+        File.WriteAllText(Path.Combine(DataPath, "notes.txt"), "x");
+        File.WriteAllBytes(Path.Combine(DataPath, "song.mp3"), new byte[10]);
+        using (FileStream big = File.Create(Path.Combine(DataPath, "big.wav")))
+            big.SetLength(38000001);
+        using (FileStream edge = File.Create(Path.Combine(DataPath, "edge.wav")))
+            edge.SetLength(38000000);
+        Load(1);
+        AddTrack("Left", "mine.wav");
+        Assert.Equal("mine.wav", Row("Left", 2).GetComponentInChildren<UILabel>().text);
+        Assert.Equal(30, Row("Left", 2).GetComponent<TrackControl>().numTrack);
+        Assert.Null(Row("Right", 2));
+
+        Run("click LeftAddTrackBtn", "wait 0.3");
+        OpenFolder(DataPath);
+        Transform grid = Commands.Resolve("PopupOpenFile(Clone)/Scroll View/Grid").transform;
+        var names = new System.Collections.Generic.List<string>();
+        foreach (Transform item in grid)
+            names.Add(item.GetComponentInChildren<UILabel>().text);
+        names.Sort(System.StringComparer.Ordinal);
+        Assert.Equal(new[] { "...", "edge.wav", "mine.wav", "song.mp3", "sub" }, names.ToArray());
+    }
+}
