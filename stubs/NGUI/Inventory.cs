@@ -154,11 +154,6 @@ public class InvEquipment : MonoBehaviour
         InvGameItem item;
         return mItems.TryGetValue(slot, out item) ? item : null;
     }
-
-    public bool HasEquipped(InvBaseItem.Slot slot)
-    {
-        return GetItem(slot) != null;
-    }
 }
 
 // A slot showing one item; a click picks that item up, or swaps it with the one already held.

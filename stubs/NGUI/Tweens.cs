@@ -131,14 +131,6 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    // Back to the start of the current direction, sampled there.
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = mSign < 0f ? 1f : 0f;
-        Sample(mFactor, false);
-    }
-
     protected abstract void OnUpdate(float factor, bool isFinished);
 }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int loadedLevel => Engine.LoadedScene;
-        public static string loadedLevelName => Engine.LoadedSceneName;
         public static bool runInBackground { get; set; }
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");

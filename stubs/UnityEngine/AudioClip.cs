@@ -49,25 +49,12 @@ namespace UnityEngine
             Create(name, lengthSamples, channels, frequency, stream);
 
         /// <summary>Writes interleaved data starting at frame offsetSamples; what passes the end wraps to the start.</summary>
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            if (data == null || offsetSamples < 0 || this.data.Length == 0)
-                return false;
-            int total = this.data.Length;
-            int pos = (int)((long)offsetSamples * channels % total);
-            int done = 0;
-            while (done < data.Length)
-            {
-                int n = Math.Min(data.Length - done, total - pos);
-                Array.Copy(data, done, this.data, pos, n);
-                done += n;
-                pos = 0;
-            }
-            return true;
-        }
+        public bool SetData(float[] data, int offsetSamples) => Copy(data, offsetSamples, true);
 
         /// <summary>Reads interleaved data starting at frame offsetSamples; reading past the end wraps to the start.</summary>
-        public bool GetData(float[] data, int offsetSamples)
+        public bool GetData(float[] data, int offsetSamples) => Copy(data, offsetSamples, false);
+
+        bool Copy(float[] data, int offsetSamples, bool write)
         {
             if (data == null || offsetSamples < 0 || this.data.Length == 0)
                 return false;
@@ -77,7 +64,10 @@ namespace UnityEngine
             while (done < data.Length)
             {
                 int n = Math.Min(data.Length - done, total - pos);
-                Array.Copy(this.data, pos, data, done, n);
+                if (write)
+                    Array.Copy(data, done, this.data, pos, n);
+                else
+                    Array.Copy(this.data, pos, data, done, n);
                 done += n;
                 pos = 0;
             }

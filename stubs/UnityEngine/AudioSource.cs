@@ -103,8 +103,6 @@ namespace UnityEngine
                 State.paused = true;
         }
 
-        public void UnPause() => State.paused = false;
-
         public void Stop()
         {
             State.playing = false;

@@ -42,9 +42,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup => time;
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1;
 
         internal static void Advance(float dt)
         {

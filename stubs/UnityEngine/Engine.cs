@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
         public static int LoadedScene { get; private set; }
-        public static string LoadedSceneName => scenes.TryGetValue(LoadedScene, out Scene s) ? s.name : "";
 
         public static void Reset()
         {
@@ -242,9 +241,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            timers.Any(t => t.owner == (object)owner && t.method == method);
-
         static void RunTimers()
         {
             foreach (Timer t in timers.OrderBy(t => t.due).ToArray())
@@ -276,12 +272,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner))
-                co.done = true;
         }
 
         static void Advance(Coroutine co)

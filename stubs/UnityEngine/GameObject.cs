@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool keepOnLoad, prefabRoot, pendingDestroy;
         bool activeSelfValue = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -22,11 +20,6 @@ namespace UnityEngine
             Engine.Register(this);
             foreach (Type type in components)
                 AddComponent(type);
-        }
-
-        internal GameObject(string name, bool bare)
-        {
-            this.name = name;
         }
 
         public Transform transform => (Transform)components[0];

@@ -40,11 +40,6 @@ namespace UnityEngine
                 recording = false;
         }
 
-        public static bool IsRecording(string deviceName) => Known(deviceName) && recording;
-
-        /// <summary>Frame position of the recording head in the clip; 0 when not recording.</summary>
-        public static int GetPosition(string deviceName) => IsRecording(deviceName) ? (int)position : 0;
-
         // Called by AudioSystem.Frame: the head moves with simulated time; what it passes stays silent.
         internal static void Advance(float dt)
         {

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public int GetInstanceID() => id;
-
         static bool IsNull(Object o) => (object)o == null || o.destroyed;
 
         public static bool operator ==(Object a, Object b) =>
@@ -38,7 +36,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -55,7 +52,6 @@ namespace UnityEngine
             (T)Engine.Instantiate(original, parent, position, rotation);
 
         public static Object[] FindObjectsOfType(Type type) => Engine.Live(type).ToArray();
-        public static T FindObjectOfType<T>() where T : Object => Engine.Live(typeof(T)).OfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live(typeof(T)).OfType<T>().ToArray();
     }
 
@@ -95,8 +91,6 @@ namespace UnityEngine
                     Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -105,12 +99,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

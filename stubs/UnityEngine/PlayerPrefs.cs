@@ -1,4 +1,4 @@
-// Stand-in for the engine's PlayerPrefs: ints, floats and strings kept in memory and saved to a
+// Stand-in for the engine's PlayerPrefs: ints and floats kept in memory and saved to a
 // file in Application.persistentDataPath at the end of each frame that changed them, on Save and on quit.
 using System;
 using System.Collections.Generic;
@@ -40,10 +40,8 @@ namespace UnityEngine
                 string key = Uri.UnescapeDataString(p[1]);
                 if (p[0] == "i")
                     values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-                else if (p[0] == "f")
-                    values[key] = float.Parse(value, CultureInfo.InvariantCulture);
                 else
-                    values[key] = value;
+                    values[key] = float.Parse(value, CultureInfo.InvariantCulture);
             }
         }
 
@@ -57,7 +55,7 @@ namespace UnityEngine
         {
             dirty = false;
             File.WriteAllLines(FilePath, Values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" +
+                (kv.Value is int ? "i" : "f") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" +
                 Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
 
@@ -69,17 +67,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            dirty = true;
-        }
 
         public static void DeleteAll()
         {
