@@ -72,5 +72,6 @@ public class CheckInternetManager : MonoBehaviour
     {
         CallInternetCheck = null;
         CallInternetCheckAndPerformAction = null;
+        ShoppingManagement.OnCheckInternetConnection -= CheckInternetConnection;
     }
 }
