@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -17,14 +20,16 @@ public abstract class Fixture : IDisposable
         Directory.CreateDirectory(DataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         Engine.Reset();
-        foreach (Type type in typeof(SoundPack).Assembly.GetTypes())
-        {
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly && !type.IsGenericTypeDefinition)
-                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var (field, value) in Initial)
+            field.SetValue(null, value is IList && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
     }
+
+    // The scripts' static fields as the program starts with them; lists start empty again.
+    static readonly List<(FieldInfo, object)> Initial = typeof(SoundPack).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToList();
 
     // Loads a scene of the host as the program does and settles it.
     protected static void Load(int scene)
