@@ -106,6 +106,10 @@ public class Commands
         {
             Output("bad command: " + line + " (" + e.Message + ")");
         }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
         Engine.Step();
         return !Engine.QuitRequested;
     }

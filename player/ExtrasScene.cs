@@ -48,23 +48,14 @@ public static partial class Scenes
         Click(Button(mic.gameObject, "MicResumeBtn", "play"), mic.Unpause);
         Click(Button(mic.gameObject, "MicStopBtn", "stop"), mic.StopRecording);
 
-        // The loading overlay, shown by its button: scales in and runs onShow; a tap on its
+        // The loading overlay, made anew by its button: scales in and runs onShow; a tap on its
         // background closes it.
-        GameObject loading = Make(root, "LoadingProgress", typeof(UILoadingProgress), typeof(UIWidget));
-        loading.SetActive(false);
-        Click(Button(root, "LoadingBtn", "loading"), () => loading.SetActive(true));
-        TweenScale scale = loading.AddComponent<TweenScale>();
-        scale.from = new Vector3(0.01f, 0.01f, 1);
-        scale.duration = 0.2f;
-        UILoadingProgress progress = Get<UILoadingProgress>(loading);
-        progress.mBackgroud = Get<UIButton>(Button(loading, "Background", "black"));
-        Click(progress.mBackgroud.gameObject, progress.Close);
-        GameObject spinner = Sprite(loading, "Spinner", "spinner", 100, 100).gameObject;
-        progress.progress = spinner.AddComponent<TweenRotation>();
-        progress.progress.style = UITweener.Style.Loop;
-        progress.progress.to = new Vector3(0, 0, -360);
-        progress.onShow.Add(new EventDelegate(() => Debug.Log("Loading: shown")));
-        progress.onCancel.Add(new EventDelegate(() => Debug.Log("Loading: cancelled")));
+        browser.loadProgress_prefab = LoadingProgress;
+        Click(Button(root, "LoadingBtn", "loading"), () =>
+        {
+            GameObject shown = NGUITools.AddChild(root, LoadingProgress);
+            Click(shown.transform.GetChild(0).gameObject, shown.GetComponent<UILoadingProgress>().Close);
+        });
 
         // Inventory: a database of four items, equipment with two of them, a random-item button
         // and a slot for each kind.

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    public static GameObject TrackRow, LoadedTrackRow, PopupOpenFile, FileItem, PadPrefab, LockPrefab, FollowUsArt;
+    public static GameObject TrackRow, LoadedTrackRow, PopupOpenFile, FileItem, PadPrefab, LockPrefab, LoadingProgress, FollowUsArt;
 
     // Registers the three scenes and the prefabs and resources they use. Call after Engine.Reset().
     public static void Register()
@@ -148,6 +148,21 @@ public static partial class Scenes
             LockPrefab.AddComponent(t);
         Sprite(LockPrefab, "Icon", "lock", 60, 60);
         Engine.RegisterResource("Lock", LockPrefab);
+
+        // The loading overlay: child 0 its background, child 1 a spinner.
+        LoadingProgress = Engine.Prefab("LoadingProgress");
+        foreach (Type t in new[] { typeof(UILoadingProgress), typeof(UIWidget), typeof(TweenScale) })
+            Serialize(LoadingProgress.AddComponent(t));
+        TweenScale scale = Get<TweenScale>(LoadingProgress);
+        scale.from = new Vector3(0.01f, 0.01f, 1);
+        scale.duration = 0.2f;
+        UILoadingProgress progress = Get<UILoadingProgress>(LoadingProgress);
+        progress.mBackgroud = Get<UIButton>(Button(LoadingProgress, "Background", "black"));
+        progress.progress = Sprite(LoadingProgress, "Spinner", "spinner", 100, 100).gameObject.AddComponent<TweenRotation>();
+        progress.progress.style = UITweener.Style.Loop;
+        progress.progress.to = new Vector3(0, 0, -360);
+        progress.onShow.Add(new EventDelegate(() => Debug.Log("Loading: shown")));
+        progress.onCancel.Add(new EventDelegate(() => Debug.Log("Loading: cancelled")));
 
         FollowUsArt = Engine.Prefab("FollowUsArt");
         FollowUsArt.AddComponent<UIAtlas>();

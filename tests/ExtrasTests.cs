@@ -117,14 +117,16 @@ public class ExtrasTests : Scenario
         Assert.DoesNotContain("Loading: shown", Log);
         Run("wait 0.5");
         Assert.Contains("Loading: shown", Log);
-        Assert.Equal(1, Find("LoadingProgress").transform.localScale.x);
+        Assert.Equal(1, Find("LoadingProgress(Clone)").transform.localScale.x);
         Run("key Escape", "wait 1");
         Assert.Equal(2, Application.loadedLevel);
-        Assert.NotNull(Find("LoadingProgress"));
+        Assert.NotNull(Find("LoadingProgress(Clone)"));
         Assert.DoesNotContain("Loading: cancelled", Log);
-        Run("click LoadingProgress/Background", "wait 0.5");
+        Run("click LoadingProgress(Clone)/Background", "wait 0.5");
         Assert.Contains("Loading: cancelled", Log);
-        Assert.Null(Find("LoadingProgress"));
+        Assert.Null(Find("LoadingProgress(Clone)"));
+        Run("click LoadingBtn", "wait 0.5");
+        Assert.NotNull(Find("LoadingProgress(Clone)"));
     }
 
     static string[] Slots() => new[] { "Weapon", "Shield", "Body", "Boots" }.Select(s => Get<UILabel>(s + "Slot/Label").text).ToArray();
