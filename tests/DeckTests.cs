@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Helpers over the Main scene's decks, shared by the mixer tests.
-public abstract class MainFixture : Fixture
+public abstract class MainFixture : Scenario
 {
     protected static AudioSource Disk(string side) => Get<AudioSource>(side + "Disk");
 
@@ -35,19 +35,8 @@ public abstract class MainFixture : Fixture
     {
         File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "Snd", "preset5", "Preset5 Song 1.wav"), Path.Combine(DataPath, file), true);
         Run("click " + side + "AddTrackBtn", "wait 0.3");
-        OpenFolder(DataPath);
-        Run("click " + Path.Combine(DataPath, file), "wait 0.3");
-    }
-
-    // Clicks down from the dialog's root folder to the given folder.
-    protected static void OpenFolder(string folder)
-    {
-        string path = "";
-        foreach (string part in folder.Split('/', StringSplitOptions.RemoveEmptyEntries))
-        {
-            path += "/" + part;
-            Run("click " + path);
-        }
+        Browse(Path.Combine(DataPath, file));
+        Run("wait 0.3");
     }
 }
 

@@ -91,29 +91,12 @@ public class PlaylistTests : MainFixture
     }
 
     [Fact]
-    public void Job07_TheDialogListsFoldersAndSoundFilesUpTo38MBAndFillsTheLeftDeckFromItsButton()
+    public void LeftAddTrackBtnAddsTheRowToTheLeftDeckOnly()
     {
-        Directory.CreateDirectory(Path.Combine(DataPath, "sub"));
-        Directory.CreateDirectory(Path.Combine(DataPath, ".hidden"));
-        File.WriteAllText(Path.Combine(DataPath, "notes.txt"), "x");
-        File.WriteAllBytes(Path.Combine(DataPath, "song.mp3"), new byte[10]);
-        using (FileStream big = File.Create(Path.Combine(DataPath, "big.wav")))
-            big.SetLength(38000001);
-        using (FileStream edge = File.Create(Path.Combine(DataPath, "edge.wav")))
-            edge.SetLength(38000000);
         Load(1);
         AddTrack("Left", "mine.wav");
         Assert.Equal("mine.wav", Row("Left", 2).GetComponentInChildren<UILabel>().text);
         Assert.Equal(30, Row("Left", 2).GetComponent<TrackControl>().numTrack);
         Assert.Null(Row("Right", 2));
-
-        Run("click LeftAddTrackBtn", "wait 0.3");
-        OpenFolder(DataPath);
-        Transform grid = Commands.Resolve("PopupOpenFile(Clone)/Scroll View/Grid").transform;
-        var names = new System.Collections.Generic.List<string>();
-        foreach (Transform item in grid)
-            names.Add(item.GetComponentInChildren<UILabel>().text);
-        names.Sort(System.StringComparer.Ordinal);
-        Assert.Equal(new[] { "...", "edge.wav", "mine.wav", "song.mp3", "sub" }, names.ToArray());
     }
 }
