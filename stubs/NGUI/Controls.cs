@@ -4,9 +4,6 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    // The button being clicked while its onClick runs.
-    public static UIButton current;
-
     public GameObject tweenTarget;
     public Color defaultColor = Color.white;
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
@@ -42,25 +39,12 @@ public class UIButton : MonoBehaviour
 
     protected virtual void OnClick()
     {
-        if (!isEnabled) return;
-        UIButton before = current;
-        current = this;
-        try
-        {
-            EventDelegate.Execute(onClick);
-        }
-        finally
-        {
-            current = before;
-        }
+        if (isEnabled) EventDelegate.Execute(onClick);
     }
 }
 
 public class UISlider : MonoBehaviour
 {
-    // The slider whose onChange is running.
-    public static UISlider current;
-
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     float mValue = 1f;
@@ -73,28 +57,7 @@ public class UISlider : MonoBehaviour
             float v = Mathf.Clamp01(value);
             if (v == mValue) return;
             mValue = v;
-            if (enabled && gameObject.activeInHierarchy) Notify();
-        }
-    }
-
-    // Like the toolkit, a slider reports its value once when it starts.
-    protected virtual void Start()
-    {
-        Notify();
-    }
-
-    void Notify()
-    {
-        if (!EventDelegate.IsValid(onChange)) return;
-        UISlider before = current;
-        current = this;
-        try
-        {
-            EventDelegate.Execute(onChange);
-        }
-        finally
-        {
-            current = before;
+            if (enabled && gameObject.activeInHierarchy) EventDelegate.Execute(onChange);
         }
     }
 }

@@ -4,35 +4,15 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
-    public enum Direction { Reverse = -1, Forward = 1 }
-
-    // The tween whose onFinished is running.
-    public static UITweener current;
+    public enum Style { Once, Loop }
 
     public Style style = Style.Once;
     public AnimationCurve animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
     public float duration = 1f;
-    public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     float mSign = 1f;
-    bool mStarted;
-    float mDelayLeft;
-
-    // Progress 0..1 (before the curve).
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
-    public Direction direction
-    {
-        get { return mSign < 0f ? Direction.Reverse : Direction.Forward; }
-    }
 
     // Factor change per second; a zero duration finishes in one step.
     float amountPerDelta
@@ -40,71 +20,24 @@ public abstract class UITweener : MonoBehaviour
         get { return (duration > 0f ? 1f / duration : 1000f) * mSign; }
     }
 
-    // An enabled tween plays when its object starts.
-    protected virtual void Start()
-    {
-        Update();
-    }
-
+    // An enabled tween plays forward from when its object starts.
     protected virtual void Update()
     {
-        float delta = Time.unscaledDeltaTime;
-        if (!mStarted)
-        {
-            mStarted = true;
-            mDelayLeft = delay;
-        }
-        if (mDelayLeft > 0f)
-        {
-            mDelayLeft -= delta;
-            return;
-        }
-
-        mFactor += amountPerDelta * delta;
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-                mSign = -mSign;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= Mathf.Floor(mFactor);
-                mSign = -mSign;
-            }
-        }
+        mFactor += amountPerDelta * Time.deltaTime;
+        if (style == Style.Loop && mFactor > 1f)
+            mFactor -= Mathf.Floor(mFactor);
 
         if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
         {
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onFinished);
-            }
-            finally
-            {
-                current = before;
-            }
+            EventDelegate.Execute(onFinished);
         }
         else
         {
             Sample(mFactor, false);
         }
-    }
-
-    protected virtual void OnDisable()
-    {
-        mStarted = false;
     }
 
     public void Sample(float factor, bool isFinished)

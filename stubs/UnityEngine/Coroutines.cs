@@ -40,7 +40,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
