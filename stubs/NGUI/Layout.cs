@@ -20,7 +20,7 @@ public class UIGrid : MonoBehaviour
     }
 
     // The children laid out, in child order.
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; ++i)

@@ -29,30 +29,6 @@ public abstract class UIRect : MonoBehaviour
 
     public abstract float alpha { get; set; }
 
-    // The alpha as drawn: this rect's alpha times that of every rect above it.
-    public float finalAlpha
-    {
-        get
-        {
-            UIRect p = parentRect;
-            return p != null ? p.finalAlpha * alpha : alpha;
-        }
-    }
-
-    // The nearest rect on an ancestor object.
-    public UIRect parentRect
-    {
-        get
-        {
-            for (Transform t = transform.parent; t != null; t = t.parent)
-            {
-                UIRect r = t.GetComponent<UIRect>();
-                if (r != null) return r;
-            }
-            return null;
-        }
-    }
-
     // Midpoints of the left, top, right and bottom edges in relativeTo's space (world if null).
     public abstract Vector3[] GetSides(Transform relativeTo);
 

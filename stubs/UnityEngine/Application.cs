@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -34,18 +33,9 @@ namespace UnityEngine
             }
         }
 
-        public static SystemLanguage systemLanguage
-        {
-            get
-            {
-                string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-                foreach (SystemLanguage l in Enum.GetValues(typeof(SystemLanguage)))
-                    if (l != SystemLanguage.Unknown && CultureInfo.GetCultures(CultureTypes.NeutralCultures)
-                            .Any(c => c.TwoLetterISOLanguageName == code && c.EnglishName.StartsWith(l.ToString())))
-                        return l;
-                return SystemLanguage.Unknown;
-            }
-        }
+        // The current culture's language, e.g. "English (United States)" gives English.
+        public static SystemLanguage systemLanguage =>
+            Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out SystemLanguage l) ? l : SystemLanguage.Unknown;
 
         public static void LoadLevel(int index) => Engine.RequestScene(index);
         public static void LoadLevel(string name) => Engine.RequestScene(Engine.SceneIndex(name));
