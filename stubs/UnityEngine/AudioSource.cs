@@ -78,16 +78,6 @@ namespace UnityEngine
             }
         }
 
-        public int timeSamples
-        {
-            get => clipValue == null ? 0 : (int)State.main.position;
-            set
-            {
-                if (clipValue != null)
-                    State.main.position = Math.Clamp(value, 0, clipValue.samples);
-            }
-        }
-
         /// <summary>Plays the clip from the current time (which Stop and a new clip reset to 0).</summary>
         public void Play()
         {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -12,6 +11,7 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
+        readonly string url;
         readonly Dictionary<AudioType, AudioClip> clips = new Dictionary<AudioType, AudioClip>();
         volatile bool done;
         string errorValue;
@@ -20,9 +20,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            if (url == null)
-                Finish(null, "URL is null");
-            else if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 ReadFile(url.Substring("file://".Length));
             else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
                 || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -31,28 +29,14 @@ namespace UnityEngine
                 Finish(null, "Unsupported URL");
         }
 
-        public string url { get; }
         public bool isDone => done;
         public float progress => done ? 1 : 0;
         /// <summary>Null while running and on success.</summary>
         public string error => done ? errorValue : null;
-        public byte[] bytes => done ? bytesValue : Array.Empty<byte>();
-        public string text
-        {
-            get
-            {
-                byte[] b = bytes;
-                int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-            }
-        }
         public override bool keepWaiting => !done;
 
         /// <summary>The clip decoded with the type the URL's extension suggests (content sniffed otherwise).</summary>
         public AudioClip audioClip => GetAudioClip(true, false, TypeFromUrl());
-
-        public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, TypeFromUrl());
-        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, TypeFromUrl());
 
         /// <summary>Decodes WAV or MPEG (other types: guessed from the content); null before completion, on error or when decoding fails.</summary>
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
@@ -76,24 +60,6 @@ namespace UnityEngine
 
         void ReadFile(string path)
         {
-            // "file:///C:/x" names a drive path on Windows.
-            if (path.Length >= 3 && path[0] == '/' && path[2] == ':')
-                path = path.Substring(1);
-            if (path.Length == 0)
-            {
-                Finish(null, "Couldn't open file (empty path)");
-                return;
-            }
-            if (!File.Exists(path))
-            {
-                string unescaped = Uri.UnescapeDataString(path);
-                if (!File.Exists(unescaped))
-                {
-                    Finish(null, "Couldn't open file " + path);
-                    return;
-                }
-                path = unescaped;
-            }
             try
             {
                 Finish(File.ReadAllBytes(path), null);
@@ -124,25 +90,11 @@ namespace UnityEngine
             }
         }
 
-        string PathOfUrl()
-        {
-            string u = url ?? "";
-            if (u.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-                return u;
-            int cut = u.IndexOfAny(new[] { '?', '#' });
-            return cut >= 0 ? u.Substring(0, cut) : u;
-        }
-
-        string ClipName()
-        {
-            string path = PathOfUrl();
-            string file = path.Substring(path.LastIndexOf('/') + 1);
-            return Path.GetFileNameWithoutExtension(Uri.UnescapeDataString(file));
-        }
+        string ClipName() => Path.GetFileNameWithoutExtension(url.Substring(url.LastIndexOf('/') + 1));
 
         AudioType TypeFromUrl()
         {
-            string ext = Path.GetExtension(PathOfUrl()).ToLowerInvariant();
+            string ext = Path.GetExtension(url).ToLowerInvariant();
             return ext == ".wav" ? AudioType.WAV : ext == ".mp3" ? AudioType.MPEG : AudioType.UNKNOWN;
         }
     }
