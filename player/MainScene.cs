@@ -233,13 +233,11 @@ public static partial class Scenes
         d.playlistBtn = At(Button(deck, side + "PlaylistBtn", "playlist", typeof(OtherButtonControl)), x + 150, 360);
         d.effectsBtn = At(Button(deck, side + "EffectsBtn", "effects", typeof(OtherButtonControl)), x + 300, 360);
 
-        AudioMixerGroup group = MakeMixer(side);
-        Get<AudioSource>(d.disk).outputAudioMixerGroup = group;
         d.control = Get<DiskControl>(d.disk);
         d.control.root = root;
         d.control.loopBtn = d.loop;
         d.control.crossFade = cross;
-        d.control.mixer = group;
+        d.control.mixer = new AudioMixerGroup(new AudioMixer());
         d.control.needle = d.needle;
         d.control.isLeft = isLeft;
         d.control.curSong = isLeft;
@@ -353,7 +351,4 @@ public static partial class Scenes
         locks.Effects = effects;
         return shop;
     }
-
-    // Each deck has its own mixer (exposed parameters Pitch, Flange, Echo, Distor, Low, Mid, High).
-    static AudioMixerGroup MakeMixer(string side) => new AudioMixer(side + "Mixer").FindMatchingGroups("Master")[0];
 }

@@ -1,7 +1,6 @@
 // Stand-in for the engine's audio source (audio/media API): plays a clip and one-shots on the simulated clock, mixed by AudioSystem.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
@@ -40,7 +39,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         /// <summary>Assigning a different clip stops the source and puts time back to 0.</summary>
         public AudioClip clip
