@@ -17,9 +17,6 @@ namespace UnityEngine
         /// </summary>
         public static void Frame(float dt)
         {
-            if (dt < 0 || float.IsNaN(dt))
-                dt = 0;
-            Microphone.Advance(dt);
             carry += (double)OutputSampleRate * dt;
             int n = (int)Math.Floor(carry + 0.5);
             carry -= n;
@@ -48,12 +45,11 @@ namespace UnityEngine
             listenerHistory.Push(mix, n);
         }
 
-        /// <summary>Clears all static audio state (mix history, frame fraction, microphone).</summary>
+        /// <summary>Clears all static audio state (mix history, frame fraction).</summary>
         public static void Reset()
         {
             carry = 0;
             listenerHistory.Clear();
-            Microphone.Reset();
         }
     }
 
