@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public static class AudioSystem
+    internal static class AudioSystem
     {
         public const int OutputSampleRate = 44100;
 
