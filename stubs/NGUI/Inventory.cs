@@ -31,11 +31,6 @@ public class InvGameItem
     public Quality quality = Quality.Sturdy;
     public int itemLevel = 1;
 
-    public InvGameItem(int id)
-    {
-        mBaseItemID = id;
-    }
-
     public InvGameItem(int id, InvBaseItem bi)
     {
         mBaseItemID = id;
@@ -166,12 +161,6 @@ public abstract class UIItemSlot : MonoBehaviour
     InvGameItem mShown;
     bool mShowing;
     string mEmptyText;
-
-    // The item held by the pointer (picked up from a slot), if any.
-    public static InvGameItem draggedItem
-    {
-        get { return mDraggedItem; }
-    }
 
     protected abstract InvGameItem observedItem { get; }
 
