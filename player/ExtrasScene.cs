@@ -16,11 +16,6 @@ public static partial class Scenes
         GameObject dialog = Make(root, "FileDialog");
         BuildFileDialog(dialog, typeof(UIOpenFileDialog));
         UIOpenFileDialog browser = Get<UIOpenFileDialog>(dialog);
-        browser.ui_grid = dialog.transform.GetChild(1).GetChild(0).GetComponent<UIGrid>();
-        browser.scroll_bar = dialog.transform.GetChild(2).gameObject;
-        browser.mCancel = dialog.transform.GetChild(3).GetComponent<UIButton>();
-        browser.mBackgroud = dialog.transform.GetChild(0).GetComponent<UIButton>();
-        browser.fileItem_prefab = FileItem;
 
         // The waveform of "Sound", redrawn by its button and its slider.
         WaveRenderer wave = Get<WaveRenderer>(At(Make(root, "Wave", typeof(UITexture), typeof(WaveRenderer)), 0, 300));

@@ -127,12 +127,6 @@ public static partial class Scenes
         // The add-track dialog that SoundPack opens under UI Root.
         PopupOpenFile = Engine.Prefab("PopupOpenFile");
         BuildFileDialog(PopupOpenFile, typeof(UIOpenFileDialogClassic));
-        var classic = Get<UIOpenFileDialogClassic>(PopupOpenFile);
-        classic.ui_grid = PopupOpenFile.transform.GetChild(1).GetChild(0).GetComponent<UIGrid>();
-        classic.scroll_bar = PopupOpenFile.transform.GetChild(2).gameObject;
-        classic.mCancel = PopupOpenFile.transform.GetChild(3).GetComponent<UIButton>();
-        classic.mBackgroud = PopupOpenFile.transform.GetChild(0).GetComponent<UIButton>();
-        classic.fileItem_prefab = FileItem;
 
         PadPrefab = Engine.Prefab("Pad");
         foreach (Type t in new[] { typeof(UISprite), typeof(AudioSource), typeof(Pad), typeof(BoxCollider), typeof(UIButton) })
@@ -173,7 +167,8 @@ public static partial class Scenes
     // 3 cancel, 4 title, 5 loading overlay; the dialog scales in when it starts.
     static void BuildFileDialog(GameObject dialog, Type script)
     {
-        Serialize(dialog.AddComponent(script));
+        Component c = dialog.AddComponent(script);
+        Serialize(c);
         dialog.AddComponent<UIWidget>();
         TweenScale scale = dialog.AddComponent<TweenScale>();
         scale.from = new Vector3(0.01f, 0.01f, 1);
@@ -190,6 +185,12 @@ public static partial class Scenes
         GameObject loading = Make(dialog, "Loading", typeof(UIPanel));
         Get<UIPanel>(loading).alpha = 0;
         Label(loading, "Label", "Loading...");
+        // Both dialog scripts name their parts alike.
+        script.GetField("ui_grid").SetValue(c, grid);
+        script.GetField("scroll_bar").SetValue(c, dialog.transform.GetChild(2).gameObject);
+        script.GetField("mCancel").SetValue(c, Get<UIButton>(dialog.transform.GetChild(3).gameObject));
+        script.GetField("mBackgroud").SetValue(c, Get<UIButton>(dialog.transform.GetChild(0).gameObject));
+        script.GetField("fileItem_prefab").SetValue(c, FileItem);
     }
 
     static void BuildLaunch()
