@@ -30,20 +30,20 @@ public abstract class UITweener : MonoBehaviour
         if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
         {
             mFactor = Mathf.Clamp01(mFactor);
-            Sample(mFactor, true);
+            Sample(mFactor);
             enabled = false;
             EventDelegate.Execute(onFinished);
         }
         else
         {
-            Sample(mFactor, false);
+            Sample(mFactor);
         }
     }
 
-    public void Sample(float factor, bool isFinished)
+    void Sample(float factor)
     {
         float val = Mathf.Clamp01(factor);
-        OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
+        OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val);
     }
 
     // Enables the tween and moves it toward the end (forward) or the start (reverse) from where it is.
@@ -64,7 +64,7 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    protected abstract void OnUpdate(float factor, bool isFinished);
+    protected abstract void OnUpdate(float factor);
 }
 
 public class TweenPosition : UITweener
@@ -72,15 +72,9 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Vector3 value
+    protected override void OnUpdate(float factor)
     {
-        get { return transform.localPosition; }
-        set { transform.localPosition = value; }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = from * (1f - factor) + to * factor;
+        transform.localPosition = from * (1f - factor) + to * factor;
     }
 }
 
@@ -89,15 +83,9 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    public Vector3 value
+    protected override void OnUpdate(float factor)
     {
-        get { return transform.localScale; }
-        set { transform.localScale = value; }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = from * (1f - factor) + to * factor;
+        transform.localScale = from * (1f - factor) + to * factor;
     }
 }
 
@@ -106,16 +94,10 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Quaternion value
-    {
-        get { return transform.localRotation; }
-        set { transform.localRotation = value; }
-    }
-
     // Euler angles are interpolated one by one, so a tween from 0 to 360 makes a full turn.
-    protected override void OnUpdate(float factor, bool isFinished)
+    protected override void OnUpdate(float factor)
     {
-        value = Quaternion.Euler(from * (1f - factor) + to * factor);
+        transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor);
     }
 }
 
@@ -140,17 +122,8 @@ public class TweenAlpha : UITweener
         }
     }
 
-    public float value
+    protected override void OnUpdate(float factor)
     {
-        get { return rect != null ? rect.alpha : 1f; }
-        set
-        {
-            if (rect != null) rect.alpha = value;
-        }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Mathf.Lerp(from, to, factor);
+        if (rect != null) rect.alpha = Mathf.Lerp(from, to, factor);
     }
 }
