@@ -7,6 +7,8 @@ public class MixTests : MainFixture
     public void Job08_CrossFadeSetsBothDecksVolumesAndSavesItsStep()
     {
         Load(1);
+        Assert.Equal(0.5f, Disk("Right").volume);
+        Assert.Equal(0.5f, Disk("Left").volume);
         Run("slide 0.25 CrossFade");
         Assert.Equal(0.25f, Disk("Right").volume, 3);
         Assert.Equal(0.75f, Disk("Left").volume, 3);
@@ -48,16 +50,19 @@ public class MixTests : MainFixture
     [Fact]
     public void Job08_SavedVolumesComeBackAtStart()
     {
-        PlayerPrefs.SetFloat("volumeRight", 0.4f);
+        PlayerPrefs.SetFloat("volumeRight", 0.25f);
         PlayerPrefs.SetFloat("volumeLeft", 0f);
         Load(1);
-        Assert.Equal(0.4f, Get<UISlider>("RightVolume").value);
+        Assert.Equal(0.125f, Disk("Right").volume);
+        Assert.Equal(0f, Disk("Left").volume);
+        Assert.Equal(0.25f, Get<UISlider>("RightVolume").value);
         Assert.Equal("OnS", Get<UITexture>("OnVolumRight").mainTexture.name);
         Assert.Equal(0f, Get<UISlider>("LeftVolume").value);
         Assert.Equal("OffS", Get<UITexture>("OnVolumLeft").mainTexture.name);
 
-        Run("slide 0.25 CrossFade");
-        Assert.Equal(0.1f, Disk("Right").volume, 3);
+        Run("slide 0.2 CrossFade");
+        Assert.Equal(0.05f, Disk("Right").volume, 3);
+        Assert.Equal(0f, Disk("Left").volume);
     }
 
     [Fact]

@@ -12,6 +12,7 @@ public class PanelTests : Scenario
         Load(1);
         Run("wait 0.5");
         Assert.All(Bars(), b => Assert.Equal(0, b.alpha));
+        Run("slide 1 CrossFade");
         PlayTone("Right", 5);
         Run("wait 0.5");
         UISprite[] bars = Bars();

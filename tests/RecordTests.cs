@@ -11,6 +11,7 @@ public class RecordTests : Scenario
     {
         Load(1);
         UISprite dialog = Get<UISprite>("SaveDialog");
+        Run("slide 1 CrossFade");
         PlayTone("Right", 5);
         Run("click RecBtn");
         Assert.Equal("Rec on", Get<UISprite>("RecBtn").spriteName);

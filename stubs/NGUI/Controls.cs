@@ -1,4 +1,5 @@
-// Stand-in for the engine UI toolkit's UIButton and UISlider: a click runs onClick, a value change runs onChange.
+// Stand-in for the engine UI toolkit's UIButton and UISlider: a click runs onClick; a value change, and the slider's start, run onChange.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -59,5 +60,18 @@ public class UISlider : MonoBehaviour
             mValue = v;
             if (enabled && gameObject.activeInHierarchy) EventDelegate.Execute(onChange);
         }
+    }
+
+    // Like the toolkit, a slider reports its value once when it starts: at the end of that frame,
+    // after the Start of the scripts that listen to it.
+    void Start()
+    {
+        StartCoroutine(Report());
+    }
+
+    IEnumerator Report()
+    {
+        yield return new WaitForEndOfFrame();
+        EventDelegate.Execute(onChange);
     }
 }
