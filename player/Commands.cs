@@ -12,6 +12,8 @@ public class Commands
     static bool hooked;
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static readonly string[] MixerParams = { "Pitch", "Flange", "Echo", "Distor", "Low", "Mid", "High" };
+    // The settings the watch companion writes; the only ones a user can set from outside the app.
+    static readonly string[] WatchKeys = { "playL", "nextL", "prevL", "playR", "nextR", "prevR", "synh", "crossPlus", "crossMinus" };
 
     // The output of the host's own lines (show, errors); Debug.Log writes to the console too.
     public static Action<string> Output = Console.WriteLine;
@@ -83,7 +85,10 @@ public class Commands
                     Engine.Run(F(rest));
                     break;
                 case "pref":
-                    PlayerPrefs.SetInt(args[0], int.Parse(args[1], Inv));
+                    if (WatchKeys.Contains(args[0]))
+                        PlayerPrefs.SetInt(args[0], int.Parse(args[1], Inv));
+                    else
+                        Output("refused: " + args[0] + " is not a watch setting");
                     break;
                 case "show":
                     Show(rest);

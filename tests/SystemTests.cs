@@ -60,5 +60,8 @@ public class SystemTests : Scenario
         Assert.Equal(0.4f, cross.value, 3);
         Run("pref playR 1");
         Assert.False(right.isPlaying);
+        Run("pref BuyPackage_1 1");
+        Assert.Contains("refused: BuyPackage_1", Log);
+        Assert.False(PlayerPrefs.HasKey("BuyPackage_1"));
     }
 }
