@@ -272,9 +272,13 @@ public static partial class Scenes
     static GameObject Knob(GameObject panel, string name, float value, bool locked, Action<float> effect)
     {
         int n = panel.transform.childCount;
-        GameObject go = At(Sprite(panel, name, "Knob", 100, 100, locked ? typeof(BoxCollider) : typeof(SphereCollider), typeof(UIKnob)).gameObject, (n % 2) * 160 - 80, 240 - (n / 2) * 160);
+        GameObject go = At(Sprite(panel, name, "Knob", 100, 100, typeof(SphereCollider), typeof(UIKnob)).gameObject, (n % 2) * 160 - 80, 240 - (n / 2) * 160);
         if (locked)
         {
+            // A locked knob is touched through its BoxCollider, which the locks switch; its own
+            // SphereCollider, which UIKnob reuses, starts off.
+            go.AddComponent<BoxCollider>();
+            Get<SphereCollider>(go).enabled = false;
             GameObject lockUI = UnityEngine.Object.Instantiate(LockPrefab);
             lockUI.name = "Lock";
             lockUI.transform.SetParent(go.transform, false);

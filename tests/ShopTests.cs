@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class ShopTests : Scenario
+public class ShopTests : MainFixture
 {
     static readonly string[] LockedKnobs = { "LeftFlange", "LeftEcho", "LeftDistor", "RightFlange", "RightEcho", "RightDistor" };
 
@@ -78,6 +78,9 @@ public class ShopTests : Scenario
             Assert.Equal(1, Find(knob).transform.childCount);
         }
         Assert.Equal(1, Get<UISprite>("RightPitch").alpha);
+        Run("press LeftFlange", "drag 0 100", "release");
+        Assert.Contains("not reached: LeftFlange", Log);
+        Assert.Equal(0f, Param("Left", "Flange"));
     }
 
     [Fact]
@@ -95,6 +98,8 @@ public class ShopTests : Scenario
             Assert.True(Get<BoxCollider>(knob).enabled);
             Assert.Equal(0, Find(knob).transform.childCount);
         }
+        Run("press LeftFlange", "drag 0 100", "release");
+        Assert.Equal(0.5f, Param("Left", "Flange"), 3);
         Assert.True(Find("EffectItem/CheckMark").activeSelf);
         Assert.False(Find("EffectItem/BuyBtn").activeSelf);
         Assert.False(ShopManager.PackagePurchased(ShopManager.PackType.Cam));
