@@ -17,11 +17,12 @@ public static partial class Scenes
         BuildFileDialog(dialog, typeof(UIOpenFileDialog));
         UIOpenFileDialog browser = Get<UIOpenFileDialog>(dialog);
 
-        // The waveform of "Sound", redrawn by its button and its slider.
+        // The waveform of "Sound": read from its clip by one button, redrawn by another and by its slider.
         WaveRenderer wave = Get<WaveRenderer>(At(Make(root, "Wave", typeof(UITexture), typeof(WaveRenderer)), 0, 300));
         wave._audio = sound.gameObject;
         wave.bufL = 2000;
         Click(Button(root, "SoundPlayBtn", "play"), sound.Play);
+        Click(Button(root, "WaveLoadBtn", "load"), wave.InitMain);
         Click(Button(root, "WaveUpdateBtn", "refresh"), wave.UpdateDraw);
         UISlider seek = Get<UISlider>(Make(root, "WaveSlider", typeof(UISlider)));
         seek.value = 0;

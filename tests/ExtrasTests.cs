@@ -55,18 +55,25 @@ public class ExtrasTests : Scenario
     }
 
     [Fact]
-    public void Job32_WaveformIsDrawnAndFollowsThePlayPosition()
+    public void Job32_WaveformOfThePickedFileIsDrawnAndFollowsThePlayPosition()
     {
+        string tone = WriteTone("tone.wav", 4);
         OpenExtras();
         Color unplayed = new Color(0, 136 / 255f, 238 / 255f);
         Color played = new Color(0, 1, 1);
         Texture2D wave = (Texture2D)Get<UITexture>("Wave").mainTexture;
         Assert.Equal(2000, wave.width);
         Assert.Equal(200, wave.height);
-        Assert.Equal(unplayed, wave.GetPixel(100, 100));
-        Assert.Equal(Color.clear, wave.GetPixel(100, 10));
-        Run("click SoundPlayBtn", "wait 1", "click WaveUpdateBtn");
+        Assert.Equal(Color.clear, wave.GetPixel(100, 140));
+        Browse(tone);
+        Run("wait 0.5", "click WaveLoadBtn");
+        // The tone's mean level over each column's chunk draws a body 57 to 67 px either side of the middle.
+        wave = (Texture2D)Get<UITexture>("Wave").mainTexture;
+        Assert.Equal(unplayed, wave.GetPixel(100, 140));
+        Assert.Equal(Color.clear, wave.GetPixel(100, 170));
+        Run("click SoundPlayBtn", "wait 1");
         int p = (int)(Get<AudioSource>("Sound").time / Get<AudioSource>("Sound").clip.length * 2000);
+        Run("click WaveUpdateBtn");
         wave = (Texture2D)Get<UITexture>("Wave").mainTexture;
         Assert.Equal(played, wave.GetPixel(p - 5, 10));
         Assert.Equal(new Color(0, 0.25f, 0.25f), wave.GetPixel(p - 5, 100));
