@@ -91,6 +91,26 @@ public class PlaylistTests : MainFixture
     }
 
     [Fact]
+    public void Job07_AnAddedMpeg2Mp3PlaysItsFullLength()
+    {
+        // 45 silent MPEG-2 Layer III frames, 22.05 kHz mono at 8 kbit/s: 26 bytes and 576 samples each.
+        string mp3 = Path.Combine(DataPath, "short.mp3");
+        var frame = new byte[26];
+        frame[0] = 0xFF; frame[1] = 0xF3; frame[2] = 0x10; frame[3] = 0xC0;
+        using (var file = File.Create(mp3))
+            for (int i = 0; i < 45; i++)
+                file.Write(frame, 0, frame.Length);
+        Load(1);
+        Run("wait 1", "click RightAddTrackBtn");
+        Browse(mp3);
+        Run("click RightPlaylist/Scroll View/Grid/LoadedTrack(Clone)", "wait 0.1");
+        Assert.Equal(25920, Disk("Right").clip.samples);
+        Run("wait 1.1");
+        Assert.Equal("short", Song("Right"));
+        Assert.True(Disk("Right").isPlaying);
+    }
+
+    [Fact]
     public void LeftAddTrackBtnAddsTheRowToTheLeftDeckOnly()
     {
         Load(1);
