@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public delegate void PCMReaderCallback(float[] data);
-
         // Interleaved by channel: frame i, channel c is data[i * channels + c].
         internal readonly float[] data;
 
@@ -29,12 +27,8 @@ namespace UnityEngine
         public int frequency { get; }
         public float length => frequency > 0 ? samples / (float)frequency : 0;
 
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            Create(name, lengthSamples, channels, frequency, stream, (PCMReaderCallback)null);
-
-        // The reader callback is ignored: the clip starts silent and SetData fills it.
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream,
-            PCMReaderCallback pcmreadercallback)
+        // The clip starts silent and SetData fills it.
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             if (lengthSamples < 0 || channels <= 0 || frequency <= 0)
             {
@@ -90,16 +84,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Decodes WAV or MPEG data from a seekable stream; another type is guessed from the content
-        /// (RIFF/WAVE header, else MP3). Null on failure or when nothing decodes.
-        /// </summary>
+        /// <summary>Decodes WAV or MPEG data (any other type as MPEG) from a seekable stream; null on failure or when nothing decodes.</summary>
         internal static AudioClip Decode(Stream stream, AudioType type, string name)
         {
             try
             {
-                if (type != AudioType.WAV && type != AudioType.MPEG)
-                    type = IsWave(stream) ? AudioType.WAV : AudioType.MPEG;
                 int channels, rate;
                 float[] pcm;
                 if (type == AudioType.WAV)
@@ -132,16 +121,6 @@ namespace UnityEngine
             {
                 return null;
             }
-        }
-
-        static bool IsWave(Stream stream)
-        {
-            long start = stream.Position;
-            var head = new byte[12];
-            int got = stream.Read(head, 0, 12);
-            stream.Position = start;
-            return got == 12 && head[0] == 'R' && head[1] == 'I' && head[2] == 'F' && head[3] == 'F'
-                && head[8] == 'W' && head[9] == 'A' && head[10] == 'V' && head[11] == 'E';
         }
 
         static float[] ReadAll(Func<float[], int, int, int> read, int chunk)

@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         /// <summary>Magnitudes of a windowed FFT (size 2*numSamples) of the latest listener mix on that channel.</summary>
         public static float[] GetSpectrumData(int numSamples, int channel, FFTWindow window) =>
-            AudioSystem.listenerHistory.Spectrum(numSamples, channel, window);
+            AudioSystem.listenerHistory.Spectrum(numSamples, channel);
     }
 
     public static class AudioSettings
@@ -16,20 +16,12 @@ namespace UnityEngine
     public enum AudioType
     {
         UNKNOWN = 0,
-        ACC = 1,
-        AIFF = 2,
         MPEG = 13,
-        OGGVORBIS = 14,
         WAV = 20,
     }
 
     public enum FFTWindow
     {
-        Rectangular = 0,
-        Triangle = 1,
-        Hamming = 2,
-        Hanning = 3,
         Blackman = 4,
-        BlackmanHarris = 5,
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         {
             public AudioClip clip;
             public double position; // in clip frames
-            public float volumeScale = 1;
         }
 
         // Playback state lives apart from the copied settings, so an instantiated copy starts stopped.
@@ -100,16 +99,14 @@ namespace UnityEngine
         }
 
         /// <summary>Plays the clip once from its start beside the main clip, at this source's volume and pitch.</summary>
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip == null)
             {
                 Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
                 return;
             }
-            State.shots.Add(new Voice { clip = clip, volumeScale = volumeScale });
+            State.shots.Add(new Voice { clip = clip });
         }
 
         /// <summary>
@@ -117,7 +114,7 @@ namespace UnityEngine
         /// mix on that channel (volume and mute applied).
         /// </summary>
         public float[] GetSpectrumData(int numSamples, int channel, FFTWindow window) =>
-            State.history.Spectrum(numSamples, channel, window);
+            State.history.Spectrum(numSamples, channel);
 
         /// <summary>Renders this frame's n stereo output frames, advancing by dt*pitch. Null when the source is not live.</summary>
         internal float[] Render(float dt, int n)
@@ -160,7 +157,6 @@ namespace UnityEngine
                 double step = advance / n;
                 float[] data = clip.data;
                 int ch = clip.channels;
-                float gain = voice.volumeScale;
                 for (int i = 0; i < n; i++)
                 {
                     double p = voice.position + i * step;
@@ -177,8 +173,8 @@ namespace UnityEngine
                     float frac = (float)(p - i0);
                     float l0 = data[i0 * ch], l1 = data[i1 * ch];
                     float r0 = ch > 1 ? data[i0 * ch + 1] : l0, r1 = ch > 1 ? data[i1 * ch + 1] : l1;
-                    output[2 * i] += gain * (l0 + (l1 - l0) * frac);
-                    output[2 * i + 1] += gain * (r0 + (r1 - r0) * frac);
+                    output[2 * i] += l0 + (l1 - l0) * frac;
+                    output[2 * i + 1] += r0 + (r1 - r0) * frac;
                 }
             }
             voice.position += advance;

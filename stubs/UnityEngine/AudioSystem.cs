@@ -80,10 +80,10 @@ namespace UnityEngine
 
         /// <summary>
         /// numSamples magnitudes (bin k = k * 22050 / numSamples Hz) of an FFT of size 2*numSamples
-        /// (rounded up to a power of two) over the latest samples, windowed, scaled so that a
+        /// (rounded up to a power of two) over the latest samples, Blackman-windowed, scaled so that a
         /// full-scale sine on a bin centre gives about 1.
         /// </summary>
-        public float[] Spectrum(int numSamples, int channel, FFTWindow window)
+        public float[] Spectrum(int numSamples, int channel)
         {
             var result = new float[Math.Max(0, numSamples)];
             if (numSamples <= 0 || channel < 0 || channel > 1)
@@ -97,7 +97,7 @@ namespace UnityEngine
             double windowSum = 0;
             for (int i = 0; i < size; i++)
             {
-                double w = Window(window, i, size);
+                double w = Window(i, size);
                 windowSum += w;
                 re[i] = w * source[((next - size + i) % Capacity + Capacity) % Capacity];
             }
@@ -111,19 +111,11 @@ namespace UnityEngine
             return result;
         }
 
-        static double Window(FFTWindow window, int i, int n)
+        // Blackman.
+        static double Window(int i, int n)
         {
             double x = 2 * Math.PI * i / (n - 1);
-            switch (window)
-            {
-                case FFTWindow.Rectangular: return 1;
-                case FFTWindow.Triangle: return 1 - Math.Abs((i - (n - 1) / 2.0) / (n / 2.0));
-                case FFTWindow.Hamming: return 0.54 - 0.46 * Math.Cos(x);
-                case FFTWindow.Hanning: return 0.5 - 0.5 * Math.Cos(x);
-                case FFTWindow.BlackmanHarris:
-                    return 0.35875 - 0.48829 * Math.Cos(x) + 0.14128 * Math.Cos(2 * x) - 0.01168 * Math.Cos(3 * x);
-                default: return 0.42 - 0.5 * Math.Cos(x) + 0.08 * Math.Cos(2 * x); // Blackman
-            }
+            return 0.42 - 0.5 * Math.Cos(x) + 0.08 * Math.Cos(2 * x);
         }
 
         // In-place iterative radix-2 FFT; re.Length is a power of two.

@@ -29,16 +29,15 @@ namespace UnityEngine
                 Finish(null, "Unsupported URL");
         }
 
-        public bool isDone => done;
         public float progress => done ? 1 : 0;
         /// <summary>Null while running and on success.</summary>
         public string error => done ? errorValue : null;
         public override bool keepWaiting => !done;
 
-        /// <summary>The clip decoded with the type the URL's extension suggests (content sniffed otherwise).</summary>
+        /// <summary>The clip decoded with the type the URL's extension suggests.</summary>
         public AudioClip audioClip => GetAudioClip(true, false, TypeFromUrl());
 
-        /// <summary>Decodes WAV or MPEG (other types: guessed from the content); null before completion, on error or when decoding fails.</summary>
+        /// <summary>Decodes WAV or MPEG (other types: as MPEG); null before completion, on error or when decoding fails.</summary>
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
         {
             if (!done || errorValue != null)
