@@ -14,22 +14,14 @@ public class UIButton : MonoBehaviour
     public string normalSprite;
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
-    bool mEnabledWithoutCollider = true;
-
-    // Enabled behaviour and, when the object has a collider, an enabled collider (setting it sets the collider).
+    // Enabled behaviour and, when the object has a collider, an enabled collider.
     public bool isEnabled
     {
         get
         {
             if (!enabled) return false;
             Collider col = GetComponent<Collider>();
-            return col != null ? col.enabled : mEnabledWithoutCollider;
-        }
-        set
-        {
-            Collider col = GetComponent<Collider>();
-            if (col != null) col.enabled = value;
-            else mEnabledWithoutCollider = value;
+            return col == null || col.enabled;
         }
     }
 

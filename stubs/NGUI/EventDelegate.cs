@@ -7,10 +7,6 @@ public class EventDelegate
 
     Callback mCallback;
 
-    public EventDelegate()
-    {
-    }
-
     public EventDelegate(Callback call)
     {
         mCallback = call;
@@ -49,16 +45,6 @@ public class EventDelegate
         EventDelegate ed = new EventDelegate(callback);
         list.Add(ed);
         return ed;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate del in list)
-        {
-            if (del == ev || (del != null && ev.mCallback != null && del.Equals(ev.mCallback))) return;
-        }
-        list.Add(ev);
     }
 
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)

@@ -5,7 +5,7 @@ using UnityEngine;
 // A kind of item as a database lists it.
 public class InvBaseItem
 {
-    public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket, _LastDoNotUse }
+    public enum Slot { None, Weapon, Shield, Body, Boots, _LastDoNotUse }
 
     // Id within its database (the full id is databaseID << 16 | id16).
     public int id16;

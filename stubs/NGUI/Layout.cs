@@ -7,47 +7,37 @@ public class UIGrid : MonoBehaviour
     public enum Arrangement { Horizontal, Vertical }
 
     public Arrangement arrangement = Arrangement.Horizontal;
-    // Cells per row (Horizontal) or per column (Vertical); 0 = one line.
-    public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    // Leave inactive children out of the layout (children waiting to be destroyed always are).
-    public bool hideInactive = true;
 
     protected virtual void Start()
     {
         Reposition();
     }
 
-    // The children laid out, in child order.
+    // The children laid out, in child order: active ones not waiting to be destroyed.
     List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (t.gameObject.pendingDestroy || (hideInactive && !t.gameObject.activeSelf)) continue;
+            if (t.gameObject.pendingDestroy || !t.gameObject.activeSelf) continue;
             list.Add(t);
         }
         return list;
     }
 
-    // Places child n at column x, row y: (x * cellWidth, -y * cellHeight), keeping its z.
+    // Places child n in one line: at (n * cellWidth, 0) across or (0, -n * cellHeight) down, keeping its z.
     public void Reposition()
     {
-        int x = 0;
-        int y = 0;
+        int n = 0;
         foreach (Transform t in GetChildList())
         {
-            Vector3 pos = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z)
-                : new Vector3(cellWidth * y, -cellHeight * x, t.localPosition.z);
-            t.localPosition = pos;
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            t.localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(cellWidth * n, 0f, t.localPosition.z)
+                : new Vector3(0f, -cellHeight * n, t.localPosition.z);
+            ++n;
         }
     }
 }

@@ -145,11 +145,6 @@ public class UIWidget : UIRect
         UpdateAnchors();
     }
 
-    public void SetAnchor(GameObject go)
-    {
-        SetAnchor(go != null ? go.transform : null);
-    }
-
     public void ResetAnchors()
     {
         UpdateAnchors();
@@ -255,12 +250,10 @@ public class UITexture : UIWidget
     public Texture mainTexture;
 }
 
-// A panel draws its widgets; its size is the clip area the host gives it, else the screen.
+// A panel draws its widgets; its size is the screen.
 public class UIPanel : UIRect
 {
     float mAlpha = 1f;
-    float mWidth;
-    float mHeight;
 
     public override float alpha
     {
@@ -270,14 +263,12 @@ public class UIPanel : UIRect
 
     public float width
     {
-        get { return mWidth > 0f ? mWidth : Screen.width; }
-        set { mWidth = value; }
+        get { return Screen.width; }
     }
 
     public float height
     {
-        get { return mHeight > 0f ? mHeight : Screen.height; }
-        set { mHeight = value; }
+        get { return Screen.height; }
     }
 
     public override Vector3[] GetSides(Transform relativeTo)
