@@ -7,7 +7,6 @@ namespace UnityEngine.Purchasing
 {
     public enum FakeStoreUIMode
     {
-        Default,
         StandardUser
     }
 
@@ -19,9 +18,7 @@ namespace UnityEngine.Purchasing
 
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
@@ -93,7 +90,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            Products.Add(new ProductDefinition(id, type));
+            Products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -101,12 +98,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
 
-        internal ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 

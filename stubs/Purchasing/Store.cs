@@ -81,25 +81,12 @@ namespace UnityEngine.Purchasing
             Debug.Log("Store: purchase of " + product.definition.id + (approved ? " approved (test)" : " declined (unpaid)"));
 
             // The answer comes on the next frame, as a real store answers after the call returns.
-            var behaviour = listener as MonoBehaviour;
-            if (behaviour != null)
-            {
-                behaviour.StartCoroutine(AnswerNextFrame(product, approved));
-            }
-            else
-            {
-                Answer(product, approved);
-            }
+            ((MonoBehaviour)listener).StartCoroutine(AnswerNextFrame(product, approved));
         }
 
         private IEnumerator AnswerNextFrame(Product product, bool approved)
         {
             yield return null;
-            Answer(product, approved);
-        }
-
-        private void Answer(Product product, bool approved)
-        {
             if (approved)
             {
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
