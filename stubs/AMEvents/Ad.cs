@@ -26,7 +26,6 @@ namespace AMEvents
         {
             CrossClicked = null;
             Interstitial.Clear();
-            RewardedVideo.Clear();
             Banner.Clear();
         }
 
@@ -43,10 +42,8 @@ namespace AMEvents
             public static event Action Impression;
             public static event Action Closed;
             // No video interstitial is ever shown here, so these two are never raised.
-#pragma warning disable CS0414
-            public static event Action VideoImpression;
-            public static event Action VideoFinished;
-#pragma warning restore CS0414
+            public static event Action VideoImpression { add { } remove { } }
+            public static event Action VideoFinished { add { } remove { } }
 
             /// <summary>An interstitial is always loaded here.</summary>
             public static bool IsInterstitialLoaded()
@@ -75,24 +72,14 @@ namespace AMEvents
             {
                 Impression = null;
                 Closed = null;
-                VideoImpression = null;
-                VideoFinished = null;
             }
         }
 
         public static class RewardedVideo
         {
             // No rewarded video is ever shown here, so these are never raised.
-#pragma warning disable CS0414
-            public static event Action Impression;
-            public static event Action Closed;
-#pragma warning restore CS0414
-
-            internal static void Clear()
-            {
-                Impression = null;
-                Closed = null;
-            }
+            public static event Action Impression { add { } remove { } }
+            public static event Action Closed { add { } remove { } }
         }
 
         public static class Banner
