@@ -15,8 +15,8 @@ public class Commands
     // The settings the watch companion writes; the only ones a user can set from outside the app.
     static readonly string[] WatchKeys = { "playL", "nextL", "prevL", "playR", "nextR", "prevR", "synh", "crossPlus", "crossMinus" };
 
-    // The output of the host's own lines (show, errors); Debug.Log writes to the console too.
-    public static Action<string> Output = Console.WriteLine;
+    // The host's own lines (show, errors); Debug.Log writes to the console too.
+    static void Output(string line) => Console.WriteLine(line);
 
     // Logs the keyboard shortcuts' static events once per process, so a user sees them fire.
     public static void HookKeyboard()
@@ -94,7 +94,7 @@ public class Commands
                     Show(rest);
                     break;
                 case "focus":
-                    Engine.Broadcast("OnApplicationFocus", rest != "0" && rest != "false");
+                    Engine.Broadcast("OnApplicationFocus", rest != "0");
                     break;
                 case "cross":
                     AMEvents.Ad.SimulateCrossClick();

@@ -15,12 +15,10 @@ public static partial class Scenes
         // The file browser: picks a .wav/.mp3 into "Sound".
         GameObject dialog = Make(root, "FileDialog");
         BuildFileDialog(dialog, typeof(UIOpenFileDialog));
-        UIOpenFileDialog browser = Get<UIOpenFileDialog>(dialog);
 
         // The waveform of "Sound": read from its clip by one button, redrawn by another and by its slider.
         WaveRenderer wave = Get<WaveRenderer>(At(Make(root, "Wave", typeof(UITexture), typeof(WaveRenderer)), 0, 300));
         wave._audio = sound.gameObject;
-        wave.bufL = 2000;
         Click(Button(root, "SoundPlayBtn", "play"), sound.Play);
         Click(Button(root, "WaveLoadBtn", "load"), wave.InitMain);
         Click(Button(root, "WaveUpdateBtn", "refresh"), wave.UpdateDraw);
@@ -36,7 +34,6 @@ public static partial class Scenes
         rotate._audio = sound.gameObject;
         rotate.Substrate = substrate;
         rotate.SubstrateCenter = center;
-        rotate.Scroller = Sprite(root, "Scroller", "scroller", 40, 400).gameObject;
 
         MicrophoneRecord mic = Get<MicrophoneRecord>(Make(root, "Mic", typeof(MicrophoneRecord)));
         Click(Button(mic.gameObject, "MicStartBtn", "rec"), mic.StartRecording);
@@ -46,7 +43,6 @@ public static partial class Scenes
 
         // The loading overlay, made anew by its button: scales in and runs onShow; a tap on its
         // background closes it.
-        browser.loadProgress_prefab = LoadingProgress;
         Click(Button(root, "LoadingBtn", "loading"), () =>
         {
             GameObject shown = NGUITools.AddChild(root, LoadingProgress);

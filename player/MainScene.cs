@@ -36,7 +36,6 @@ public static partial class Scenes
         Deck left = BuildDeck(root, "Left", 1, cross.gameObject);
         right.control.anotherDisk = left.disk;
         left.control.anotherDisk = right.disk;
-        Get<MainControl>(root).needle = right.needle;
 
         // Pad panels slide up from the bottom; each holds ten pads made by PadCreator.
         GameObject[] pads = new GameObject[3];
@@ -118,7 +117,7 @@ public static partial class Scenes
         visualizer.Obj_aud_list = camera;
         visualizer.Obj_aud_sor = new[] { right.disk, left.disk };
 
-        BuildBonus(root, preset, camera, left.effects, right.effects);
+        BuildBonus(root, preset, left.effects, right.effects);
 
         // The guided tour: a dark background and three captions.
         InfoShow tour = Get<InfoShow>(info);
@@ -291,7 +290,7 @@ public static partial class Scenes
         return go;
     }
 
-    static void BuildBonus(GameObject root, GameObject preset, GameObject camera, GameObject leftEffects, GameObject rightEffects)
+    static void BuildBonus(GameObject root, GameObject preset, GameObject leftEffects, GameObject rightEffects)
     {
         GameObject go = At(Make(root, "BonusPanel", typeof(Bonus)), 0, 380);
         Bonus bonus = Get<Bonus>(go);
@@ -311,7 +310,6 @@ public static partial class Scenes
             else { bonus.time2 = time; bonus.slid2 = slider; bonus.bonusR = sides[i]; }
         }
         bonus.butPreset = preset;
-        bonus.cameraRec = camera;
         bonus.leftEffects = leftEffects;
         bonus.rightEffects = rightEffects;
         bonus.notifi = note.gameObject;
