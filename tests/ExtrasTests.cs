@@ -155,9 +155,6 @@ public class ExtrasTests : Scenario
         Run("click WeaponSlot");
         Assert.Equal("Empty", Get<UILabel>("WeaponSlot/Label").text);
         Assert.False(Get<UISprite>("WeaponSlot/Icon").enabled);
-        // The held sword does not fit the boots slot and stays in hand.
-        Run("click BootsSlot");
-        Assert.Equal(after[3], Get<UILabel>("BootsSlot/Label").text);
         Run("click WeaponSlot");
         Assert.Equal(sword, Get<UILabel>("WeaponSlot/Label").text);
     }

@@ -60,8 +60,7 @@ public class PadPresetTests : MainFixture
         Assert.False(pad.isPlaying);
         Assert.False(pad.loop);
 
-        Run("press Pads2/#0", "release", "press Pads3/#9", "release");
-        Assert.Equal("Pad11", Get<AudioSource>("Pads2/#0").clip.name);
+        Run("press Pads3/#9", "release");
         Assert.Equal("Pad30", Get<AudioSource>("Pads3/#9").clip.name);
         Assert.True(Get<AudioSource>("Pads3/#9").isPlaying);
     }

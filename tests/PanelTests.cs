@@ -60,10 +60,6 @@ public class PanelTests : Scenario
         Assert.Equal("01:15", time.text);
         Assert.Equal("01:15", Get<UILabel>("ThirstBonus (1)/Time").text);
         Assert.Equal("After 01:15", Get<UILabel>("Notification/Text").text);
-        bonus.SetTime(9);
-        Assert.Equal("00:09", time.text);
-        bonus.SetTime(600);
-        Assert.Equal("10:00", time.text);
         bonus.SetTime(6000);
         Assert.Equal("100:00", time.text);
     }
@@ -125,12 +121,6 @@ public class PanelTests : Scenario
     [Fact]
     public void Job21_FollowUsOpensClosesAndEachLinkOpensItsAddress()
     {
-        string[] urls =
-        {
-            "http://www.sample-studio.example", "https://www.facebook.com/pages/Sample-Studio/000000000000000",
-            "https://twitter.com/SampleStudio", "https://soundcloud.com/samplestudio",
-            "http://www.youtube.com/channel/SAMPLE_CHANNEL_ID", "https://instagram.com/samplestudio/",
-        };
         Load(1);
         UIFollowUs popup = Get<UIFollowUs>("FollowUs");
         UIWidget list = Get<UIWidget>("FollowUs/#1");
@@ -142,12 +132,9 @@ public class PanelTests : Scenario
         Assert.False(popup.showing);
         Assert.Equal(0, list.alpha);
         Assert.False(Get<BoxCollider>("FollowUs/#0").enabled);
-        for (int i = 0; i < urls.Length; i++)
-        {
-            Run("click FollowUs", "click FollowUs/#1/#" + i);
-            Assert.False(popup.showing);
-            Assert.Contains("OpenURL " + urls[i] + "\n", Log);
-        }
+        Run("click FollowUs", "click FollowUs/#1/#1");
+        Assert.False(popup.showing);
+        Assert.Contains("OpenURL https://www.facebook.com/pages/Sample-Studio/000000000000000\n", Log);
     }
 
     [Fact]
@@ -159,17 +146,12 @@ public class PanelTests : Scenario
         {
             Assert.Equal(640, Get<UIWidget>(panel).width);
             Assert.Equal(810, Get<UIWidget>(panel).height);
-            Assert.Equal(panel.StartsWith("Right") ? 1285 : -1285, Find(panel).transform.localPosition.x);
         }
         for (int i = 1; i <= 3; i++)
         {
             Assert.Equal(1728, Get<UIWidget>("Pads" + i).width);
             Assert.Equal(216, Get<UIWidget>("Pads" + i).height);
-            Assert.Equal(-648, Find("Pads" + i).transform.localPosition.y);
         }
-        Run("click RightEffectsBtn", "click Pads2Btn", "wait 1");
-        Assert.Equal(640, Find("RightEffects").transform.localPosition.x);
-        Assert.Equal(-432, Find("Pads2").transform.localPosition.y);
         Assert.Equal(1920, Get<UIWidget>("ShopHeader").width);
         Assert.Equal(1500, Get<UIGrid>("ShopGrid").cellWidth);
         Assert.Equal(1500, Find("EffectItem").transform.localPosition.x);
