@@ -167,7 +167,7 @@ public class MainControl : MonoBehaviour
 	public void PrevTrack(GameObject disk,int curSong)
 	{
 		Debug.Log ("Prev Track " + curSong);
-		if (curSong < 29) 
+		if (curSong < 30) 
 		{
 			curSong = curSong - 2;
 			// Before the first right-deck song, go to the last added row if any exist; NextTrack
@@ -202,10 +202,10 @@ public class MainControl : MonoBehaviour
 		{
 			curSong--;
 			// Stepping back from the first added track returns to the last bundled song of this
-			// deck, songs.Length + isLeft minus 2 in the call.
+			// deck, songs.Length + isLeft - 2, which NextTrack reaches from 2 below it.
 			if (curSong == disk.transform.parent.transform.GetChild (3).transform.GetChild (0).transform.GetChild (0).transform.GetChild (GetComponent<SoundPack> ().songs.Length / 2).GetComponent<TrackControl> ().numTrack-1) 
 			{
-				PrevTrack(disk, GetComponent<SoundPack>().songs.Length+disk.GetComponent<DiskControl>().isLeft);
+				NextTrack(disk, GetComponent<SoundPack>().songs.Length+disk.GetComponent<DiskControl>().isLeft-4);
 				return;
 			}
 			// Scan downward through added track numbers above 29 for one still present.
