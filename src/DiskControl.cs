@@ -146,7 +146,14 @@ public class DiskControl : MonoBehaviour
                         {
                             GetComponent<AudioSource>().Play();
                             mixer.audioMixer.SetFloat("Pitch", 1.5f);
-                            GetComponent<AudioSource>().time += 0.1f;
+                            if (GetComponent<AudioSource>().time < GetComponent<AudioSource>().clip.length - 0.2f)
+                            {
+                                GetComponent<AudioSource>().time += 0.1f;
+                            }
+                            else
+                            {
+                                root.GetComponent<MainControl>().NextTrack(this.gameObject, curSong);
+                            }
                         }
                         povorot -= 5;
                         transform.localRotation = Quaternion.Euler(new Vector3(0, 0, povorot));
@@ -186,7 +193,14 @@ public class DiskControl : MonoBehaviour
                         {
                             GetComponent<AudioSource>().Play();
                             mixer.audioMixer.SetFloat("Pitch", 1.5f);
-                            GetComponent<AudioSource>().time += 0.1f;
+                            if (GetComponent<AudioSource>().time < GetComponent<AudioSource>().clip.length - 0.2f)
+                            {
+                                GetComponent<AudioSource>().time += 0.1f;
+                            }
+                            else
+                            {
+                                root.GetComponent<MainControl>().NextTrack(this.gameObject, curSong);
+                            }
                         }
                         povorot -= 5;
                         transform.localRotation = Quaternion.Euler(new Vector3(0, 0, povorot));
@@ -259,18 +273,19 @@ public class DiskControl : MonoBehaviour
                             }
                             else
                             {
-                                // Rewinding past the start jumps to the end of the previous track.
-                                // On the first track the press is released and stateOfMooveBack
-                                // keeps OnPress from starting playback again.
+                                // Rewinding past the start jumps to the end of the previous track,
+                                // just before the 99% mark where Update moves on. On the first
+                                // track the press is released and stateOfMooveBack keeps OnPress
+                                // from starting playback again.
                                 if (curSong > 0)
                                 {
                                     root.GetComponent<MainControl>().PrevTrack(this.gameObject, curSong);
-                                    GetComponent<AudioSource>().time = GetComponent<AudioSource>().clip.length - 0.1f;
+                                    GetComponent<AudioSource>().time = GetComponent<AudioSource>().clip.length * 0.99f - 0.05f;
                                 }
                                 else
                                 {
-                                    OnPress(false);
                                     stateOfMooveBack = true;
+                                    OnPress(false);
                                 }
                             }
 
@@ -327,12 +342,12 @@ public class DiskControl : MonoBehaviour
                                 if (curSong > 0)
                                 {
                                     root.GetComponent<MainControl>().PrevTrack(this.gameObject, curSong);
-                                    GetComponent<AudioSource>().time = GetComponent<AudioSource>().clip.length - 0.1f;
+                                    GetComponent<AudioSource>().time = GetComponent<AudioSource>().clip.length * 0.99f - 0.05f;
                                 }
                                 else
                                 {
-                                    OnPress(false);
                                     stateOfMooveBack = true;
+                                    OnPress(false);
                                 }
                             }
 
