@@ -1042,12 +1042,11 @@ public class SoundPack : MonoBehaviour
 
         for (int i = path.Length - 3; i < path.Length; i++)
         {
-            type += path[i];
+            type += char.ToLower(path[i]);
         }
 
-        // The path's last three characters pick the decoder and are compared case-sensitively. For
-        // example, "/sdcard/a.mp3" gives "mp3", while "A.MP3" matches neither branch. A path
-        // shorter than three characters throws here.
+        // The path's last three characters, in lower case, pick the decoder. For example,
+        // "/sdcard/a.mp3" and "A.MP3" give "mp3". A path shorter than three characters throws here.
         WWW www = new WWW("file: //" + path);
 
         yield return www;
@@ -1071,8 +1070,8 @@ public class SoundPack : MonoBehaviour
             }
         }
 
-        // If every attempt failed, or the extension is neither mp3 nor wav, new_clip keeps
-        // whatever clip it held from an earlier load.
+        // If every attempt failed, or the extension is neither mp3 nor wav, new_clip stays null.
+        new_clip = null;
         if (www.error == null)
         {
                 if (type == "mp3")
@@ -1088,8 +1087,8 @@ public class SoundPack : MonoBehaviour
 
         }
 
-        // The disk gets new_clip and isLoaded becomes true even when loading failed, so callers
-        // polling isLoaded only learn that the coroutine finished.
+        // The disk gets new_clip, null when loading failed, and isLoaded becomes true either way,
+        // so callers polling isLoaded only learn that the coroutine finished.
         disk.GetComponent<AudioSource>().clip = new_clip;
         isLoaded = true;
         www = null;
@@ -1107,7 +1106,7 @@ public class SoundPack : MonoBehaviour
 
         for (int i = path.Length - 3; i < path.Length; i++)
         {
-            type += path[i];
+            type += char.ToLower(path[i]);
         }
 
         WWW www = new WWW("file: //" + path);
@@ -1133,6 +1132,7 @@ public class SoundPack : MonoBehaviour
             }
         }
 
+        new_clip = null;
         if (www.error == null)
         {
 
@@ -1149,9 +1149,9 @@ public class SoundPack : MonoBehaviour
 
         }
 
-        // new_clip must already hold a clip here, from this load or an earlier one. Durations are
-        // appended when each coroutine ends, so their order follows completion order.
-        durationLoadTrack.Add(new_clip.length);
+        // A file that failed to load counts 0 s. Durations are appended when each coroutine ends,
+        // so their order follows completion order.
+        durationLoadTrack.Add(new_clip != null ? new_clip.length : 0);
         www = null;
         Resources.UnloadUnusedAssets();
     }

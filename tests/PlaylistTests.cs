@@ -91,6 +91,20 @@ public class PlaylistTests : MainFixture
     }
 
     [Fact]
+    public void Job07_AFileThatFailsToDecodeLeavesTheNeedleMoving()
+    {
+        File.WriteAllText(Path.Combine(DataPath, "broken.wav"), "not a wave file");
+        Load(1);
+        Run("wait 1", "click RightControls/PlayBtn", "click RightAddTrackBtn", "wait 0.3");
+        Browse(Path.Combine(DataPath, "broken.wav"));
+        Run("wait 0.3");
+        Assert.Equal("broken.wav", Row("Right", 2).GetComponentInChildren<UILabel>().text);
+        float needle = Angle("RightNeedle");
+        Run("wait 0.5");
+        Assert.NotEqual(needle, Angle("RightNeedle"));
+    }
+
+    [Fact]
     public void Job07_AnAddedMpeg2Mp3PlaysItsFullLength()
     {
         // 45 silent MPEG-2 Layer III frames, 22.05 kHz mono at 8 kbit/s: 26 bytes and 576 samples each.
