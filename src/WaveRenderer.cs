@@ -121,6 +121,7 @@ public class WaveRenderer : MonoBehaviour {
 				}
 			} 
 		} 
+		Destroy(GetComponent<UITexture>().mainTexture);
 		GetComponent<UITexture>().mainTexture = texture; 
 		texture.Apply();	
 	}

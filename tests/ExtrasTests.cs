@@ -79,10 +79,13 @@ public class ExtrasTests : Scenario
         Assert.Equal(new Color(0, 0.25f, 0.25f), wave.GetPixel(p - 5, 100));
         Assert.Equal(Color.clear, wave.GetPixel(p / 2, 10));
         Assert.Equal(Color.clear, wave.GetPixel(p + 5, 10));
+        Texture2D before = wave;
         Run("slide 0.5 WaveSlider");
         wave = (Texture2D)Get<UITexture>("Wave").mainTexture;
         Assert.Equal(played, wave.GetPixel(p / 2, 10));
         Assert.Equal(unplayed, wave.GetPixel(p + 200, 100));
+        // A redraw replaces the texture and destroys the one it drew before.
+        Assert.True(before == null);
     }
 
     [Fact]
