@@ -205,6 +205,7 @@ public class MicrophoneRecord : MonoBehaviour
             recordingTime = 0;
             pauserTime = 0;
             Recording = true;
+            Paused = false;
         }
     }
 

@@ -117,6 +117,11 @@ public class ExtrasTests : Scenario
         Run("click MicStopBtn");
         Assert.False(mic.Recording);
         Assert.DoesNotContain("Exception", Log);
+
+        // Stopped while paused, a new recording starts unpaused.
+        Run("click MicStartBtn", "click MicPauseBtn", "click MicStopBtn", "click MicStartBtn");
+        Assert.True(mic.Recording);
+        Assert.False(mic.Paused);
     }
 
     [Fact]
