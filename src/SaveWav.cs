@@ -33,7 +33,7 @@ public class SaveWav : MonoBehaviour
 		{    
 			if (!filename.ToLower().EndsWith(".wav")) 
 			{ 
-				filename += DateTime.Now.ToString("rec_MM-dd-yy_hh-mm-ss") + ".wav"; 
+				filename += DateTime.Now.ToString("rec_MM-dd-yy_HH-mm-ss") + ".wav"; 
 			}
 			
 			string path = CombinePath(filename);
@@ -97,6 +97,7 @@ public class SaveWav : MonoBehaviour
 		catch (IOException e)
 		{ 
 			Debug.LogException(e);
+			yield break;
 		}
 		int position = 0;
 
@@ -124,7 +125,7 @@ public class SaveWav : MonoBehaviour
             // refreshes about every 2 %.
             if (((int)(1000.0f * (float)(position) / (float)(total))) % 20 == 0)
             {
-                progress = Mathf.Clamp((float)((100 * (40960 + position)) / (float)total), 0, 100);
+                progress = Mathf.Clamp((float)((100f * (40960 + position)) / (float)total), 0, 100);
 				yield return null;
 			}
 		}  
@@ -161,7 +162,7 @@ public class SaveWav : MonoBehaviour
 
     public float GetEstimatedWavSizeMB(AudioClip clip)
     {
-        return GetComponent<AudioSource>().clip.samples * GetComponent<AudioSource>().clip.channels * 2 / 1024f / 1024f;
+        return clip.samples * clip.channels * 2 / 1024f / 1024f;
     }
 	
 	private void WriteHeader(long length = 0)
