@@ -35,8 +35,8 @@ public class RegulValue : MonoBehaviour
         else
         if (PlayerPrefs.GetFloat("volume" + NameDisk) <= 0)
         {
-            PlayerPrefs.SetFloat("volume" + NameDisk, GetComponent<UISlider>().value);
             GetComponent<UISlider>().value = 0;
+            PlayerPrefs.SetFloat("volume" + NameDisk, GetComponent<UISlider>().value);
             icon.GetComponent<UITexture>().mainTexture = Resources.Load("OffS") as Texture;
             click = true;
         }
