@@ -243,7 +243,7 @@ public class VisualizerInit : MonoBehaviour
                 float
                     V_clar;
                 
-                if (V_xnum == 1)
+                if (V_ynum == 1)
                 {
                     V_clar = 1;
                 }
@@ -437,7 +437,7 @@ public class VisualizerInit : MonoBehaviour
                 }
                 else
                 {
-                    Obj_clone[i, j].GetComponent<UISprite>().alpha = V_value_sum - j / (float)V_ynum * V_value_sum;
+                    Obj_clone[i, j].GetComponent<UISprite>().alpha = (V_value_sum - j / (float)V_ynum) * V_ynum;
                     next = true;
                 }
             }
@@ -464,7 +464,7 @@ public class VisualizerInit : MonoBehaviour
                 }
                 else
                 {
-                    Obj_clone[i, j].GetComponent<UISprite>().alpha = V_value_sum - j / (float)V_xnum * V_value_sum;
+                    Obj_clone[i, j].GetComponent<UISprite>().alpha = (V_value_sum - j / (float)V_xnum) * V_xnum;
                     next = true;
                 }
             }
