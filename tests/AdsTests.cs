@@ -49,6 +49,17 @@ public class AdsTests : Scenario
     }
 
     [Fact]
+    public void Job25_AfterAReturnToMainOnlyTheLiveControllerPauses()
+    {
+        Load(1);
+        Run("click ExtrasBtn", "wait 0.5", "click BackBtn", "wait 0.5", "click BackBtn", "wait 0.5", "banner");
+        Assert.Equal(1, Overlay());
+        Run("click ResumeBtn", "click InterstitialBtn");
+        Assert.Equal(1, Overlay());
+        Assert.DoesNotContain("Exception", Log);
+    }
+
+    [Fact]
     public void Job25_AllSourcesMuteDuringAnAdAndOnFocusLoss()
     {
         Load(1);

@@ -108,6 +108,19 @@ public class ShopTests : MainFixture
     }
 
     [Fact]
+    public void Job23_AfterAReturnToMainAPurchaseUnlocksOnlyTheLiveLocks()
+    {
+        Load(1);
+        Run("click ExtrasBtn", "wait 0.5", "click BackBtn", "wait 0.5", "click BackBtn");
+        StoreTestControl.ApproveNextPurchase();
+        Run("click RightEcho/Lock");
+        Assert.True(WaitUntil(() => ShopManager.PackagePurchased(ShopManager.PackType.Effect)));
+        Run("wait 0.1");
+        Assert.Equal(0, Find("RightEcho").transform.childCount);
+        Assert.DoesNotContain("Exception", Log);
+    }
+
+    [Fact]
     public void Job23_FullPackageMarksPacksZeroAndOneAndUnlocksAll()
     {
         Load(1);
