@@ -26,6 +26,8 @@ public class FullScreenBannerController : MonoBehaviour
 	
 	private void Start()
 	{
+		// The overlay starts hidden; a flag left at 1 when the app closed under it would stop every later pause.
+		PlayerPrefs.SetInt("FSPaused", 0);
 		SetBtnsDelegate();
 		if(showBannerAfterTime)
 		{
@@ -65,6 +67,11 @@ public class FullScreenBannerController : MonoBehaviour
 		{
 			AMEvents.AMEvents.OnApplicationInactive();
 		}
+		else
+		{
+			// No ad and so no pause to resume from: the timer is re-armed here.
+			StartNextBanner();
+		}
 	}
 	
 	public void InterstitialImpression()
@@ -81,6 +88,7 @@ public class FullScreenBannerController : MonoBehaviour
 	{
 		if(showBannerAfterTime)
 		{
+			CancelInvoke("ShowFullScreenBanner");
 			Invoke("ShowFullScreenBanner", bannerShowTime);
 		}
 	}
@@ -96,7 +104,7 @@ public class FullScreenBannerController : MonoBehaviour
 		
 		CallActions(unpauseActions);
 		
-		// Each resume schedules exactly one more banner after bannerShowTime seconds.
+		// Each resume schedules the next banner bannerShowTime seconds on, in place of one still pending.
 		StartNextBanner();
 	}
 	

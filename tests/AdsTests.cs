@@ -30,6 +30,28 @@ public class AdsTests : Scenario
     }
 
     [Fact]
+    public void Job25_ResumeAfterAButtonAdLeavesOneTimer()
+    {
+        Load(1);
+        int ads = 0;
+        AMEvents.Ad.Interstitial.Impression += () => ads++;
+        Run("wait 30", "click AdBtn", "click ResumeBtn", "wait 61");
+        Assert.Equal(2, ads);
+        Assert.Equal(1, Overlay());
+    }
+
+    [Fact]
+    public void Job25_AnOverlayLeftUpAtQuitDoesNotStopLaterPauses()
+    {
+        Load(1);
+        Run("click AdBtn");
+        Engine.Reset();
+        Load(1);
+        Run("click AdBtn");
+        Assert.Equal(1, Overlay());
+    }
+
+    [Fact]
     public void Job25_AdButtonBannerAndInterstitialButtonShowAds()
     {
         Load(1);
