@@ -17,6 +17,11 @@ public class CheckInternetManager : MonoBehaviour
     {
         UIButton button = InternetAlert.transform.GetChild(0).GetComponent<UIButton>();
         EventDelegate.Add(button.onClick, delegate () { ShowInternetOff(false); });
+    }
+
+    // Paired with OnDisable, so the hooks come back when the manager is enabled again.
+    private void OnEnable()
+    {
         CallInternetCheck += CheckInternetConnection;
         CallInternetCheckAndPerformAction += CheckInternetConnection;
         ShoppingManagement.OnCheckInternetConnection += CheckInternetConnection;
@@ -51,6 +56,8 @@ public class CheckInternetManager : MonoBehaviour
         WWW www = new WWW(verificationLink);
         StartCoroutine(WaitForRequest(www));
         yield return StartCoroutine(WaitForRequest(www));
+        // Online, the pending action is not run; dropped here, a later alert does not run it either.
+        if (isConnected) currentAction = null;
         if (!isConnected)
         {
             ShowInternetOff(true);
