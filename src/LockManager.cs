@@ -43,7 +43,7 @@ public class LockManager : MonoBehaviour {
         // The child count acts as the lock marker: a target with any child counts as locked, and
         // RemoveLockUI deletes its first child.
         if (transformGO.childCount == 0) {
-            GameObject lockUI = Instantiate(Resources.Load<GameObject>("Lock"), Vector3.one, new Quaternion(0, 0, 0, 0), transformGO);
+            GameObject lockUI = Instantiate(Resources.Load<GameObject>("Lock"), Vector3.one, Quaternion.identity, transformGO);
             lockUI.transform.localScale = Vector3.one;
             // These anchors stretch the overlay over the whole target.
             lockUI.GetComponent<UIWidget>().SetAnchor(transformGO);
