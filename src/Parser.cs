@@ -101,20 +101,20 @@ public class Parser : MonoBehaviour
             return;
         }
 
-        // With several build languages the system language decides, defaulting to "EN"; it is not
-        // checked against build_languages.
+        // With several build languages the system language decides when the build includes it,
+        // defaulting to "EN", or to the first build language when the build lacks "EN".
         if (build_languages.Count > 1)
 		{
-			Localization.language = "EN";
+			Localization.language = build_languages.Contains("EN") ? "EN" : build_languages[0];
 			for(int i=0; i<languages.Length; i++)
 			{
-				if(Application.systemLanguage == sys_languages[i])
+				if(Application.systemLanguage == sys_languages[i] && build_languages.Contains(languages[i]))
 				{
 					Localization.language = languages[i];
 					break;
 				}
 			}
-		} else Localization.language = languages[GetLangIndex(build_languages[0])];
+		} else Localization.language = GetLangIndex(build_languages[0]) == -1 ? build_languages[0] : languages[GetLangIndex(build_languages[0])];
 	}
 	
 	/// <summary>
