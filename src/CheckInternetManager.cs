@@ -56,7 +56,7 @@ public class CheckInternetManager : MonoBehaviour
         WWW www = new WWW(verificationLink);
         StartCoroutine(WaitForRequest(www));
         yield return StartCoroutine(WaitForRequest(www));
-        // Online, the pending action is not run; dropped here, a later alert does not run it either.
+        // Online, the pending action is dropped, so a later alert does not run it.
         if (isConnected) currentAction = null;
         if (!isConnected)
         {
