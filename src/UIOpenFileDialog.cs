@@ -42,6 +42,13 @@ public class UIOpenFileDialog : MonoBehaviour
     int
                 doAlpha;
 
+    /// <summary>
+    /// Set by the first OnCancel, so later calls (a second tap, a load that ends while closing)
+    /// pop no other screen's back action.
+    /// </summary>
+    bool
+                closing;
+
     void 
                 Start()
     {
@@ -96,6 +103,9 @@ public class UIOpenFileDialog : MonoBehaviour
     private void
                 OnCancel()
     {
+        if (closing)
+            return;
+        closing = true;
         // The dialog destroys itself only after the reverse scale tween finishes, so it can
         // animate out first.
         TweenScale tween = GetComponent<TweenScale>();
@@ -201,9 +211,9 @@ public class UIOpenFileDialog : MonoBehaviour
         catch (System.UnauthorizedAccessException ex)
         {
             Debug.LogException(ex);
-            // On access denied, retries one level up; if UpFolder returns the same path, this
-            // recursion does not end.
-            DirLoad(UpFolder(scr_path));
+            // On access denied, retries one level up while there is a level above.
+            if (UpFolder(scr_path) != scr_path)
+                DirLoad(UpFolder(scr_path));
         }
     }
     
@@ -341,6 +351,8 @@ public class UIOpenFileDialog : MonoBehaviour
         else
         {
             Debug.Log(www.error);
+            // The loading overlay shown by the file's click is hidden again, so another file can be picked.
+            transform.GetChild(5).GetComponent<UIPanel>().alpha = 0;
         }
         // Unloads clips that are no longer referenced, such as the clip this one replaced.
         Resources.UnloadUnusedAssets();

@@ -43,6 +43,15 @@ public class ExtrasTests : Scenario
     }
 
     [Fact]
+    public void Job31_CancelThenABackgroundTapWhileClosingLeaveBackReturningToMain()
+    {
+        OpenExtras();
+        Run("click FileDialog/Cancel", "click FileDialog/Background", "wait 0.5", "key Escape");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.False(Engine.QuitRequested);
+    }
+
+    [Fact]
     public void Job31_FileDialogsListOnlyWavAndMp3UpTo38MB()
     {
         MakeFolder();
