@@ -23,6 +23,9 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 	private UIScrollView scrollView;
 
 	int doAlpha = 0;
+	// Set by the first OnCancel, so a second tap while the dialog closes picks no file twice
+	// and pops no other screen's back action.
+	bool closing = false;
 
 	// Use this for initialization
 	void Start () {
@@ -61,6 +64,8 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 	}
 
 	void OnCancel() {
+		if (closing) return;
+		closing = true;
 		var tween = GetComponent<TweenScale>();
 		var obj = this.gameObject;
 		EventDelegate.Add(tween.onFinished, delegate() {
@@ -76,7 +81,7 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 		ClearScrollView();
 
 		//back item
-		string back = GetPath();
+		string back = Path.GetDirectoryName(scr_path);
 		if (back != scr_path && scr_path != GetPath())
 		{
 			Debug.Log("+++" + back);
@@ -135,6 +140,7 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 							//set scrollView to DragScroller
 							file.GetComponent<UIDragScrollView>().scrollView = scrollView;
 							EventDelegate.Add(file.onClick, delegate() {
+								if (closing) return;
 								filePath = file.gameObject.name;
 								EventDelegate.Execute(onFileSelected);
 								OnCancel();
@@ -150,7 +156,7 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 		catch( System.UnauthorizedAccessException e) 
 		{
 			Debug.LogException(e);
-			DirLoad(GetPath());
+			if (scr_path != GetPath()) DirLoad(GetPath());
 		}
 	}
 

@@ -57,7 +57,8 @@ public class ExtrasTests : Scenario
         MakeFolder();
         Load(1);
         Run("wait 1", "click RightAddTrackBtn", "click " + Path.GetDirectoryName(DataPath), "click " + DataPath);
-        Assert.Equal(new[] { "", "limit.mp3", "ok.wav", "sub" }, Listed("PopupOpenFile(Clone)"));
+        // The classic dialog's "..." entry is named after the folder above, the other's ends in a separator.
+        Assert.Equal(new[] { Path.GetFileName(Path.GetDirectoryName(DataPath)), "limit.mp3", "ok.wav", "sub" }.OrderBy(n => n), Listed("PopupOpenFile(Clone)"));
         Run("click Cancel", "wait 0.5", "click ExtrasBtn", "wait 0.5");
         Run("click " + Path.GetDirectoryName(DataPath), "click " + DataPath);
         Assert.Equal(new[] { "", "limit.mp3", "ok.wav", "sub" }, Listed("FileDialog"));

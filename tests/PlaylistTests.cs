@@ -125,6 +125,21 @@ public class PlaylistTests : MainFixture
     }
 
     [Fact]
+    public void Job07_TheUpItemGoesToTheParentFolderAndADoubleTapAddsTheFileOnce()
+    {
+        string sub = Path.Combine(DataPath, "sub");
+        Directory.CreateDirectory(sub);
+        string mine = WriteTone("mine.wav", 1);
+        Load(1);
+        Run("wait 1", "click RightAddTrackBtn", "click " + Path.GetDirectoryName(DataPath), "click " + DataPath, "click " + sub);
+        Run("click PopupOpenFile(Clone)/Scroll View/Grid/#0");
+        Assert.NotNull(Find(sub));
+        Run("click " + mine, "click " + mine, "wait 0.5");
+        Assert.Equal("mine.wav", Row("Right", 2).GetComponentInChildren<UILabel>().text);
+        Assert.Null(Row("Right", 3));
+    }
+
+    [Fact]
     public void LeftAddTrackBtnAddsTheRowToTheLeftDeckOnly()
     {
         Load(1);
