@@ -49,7 +49,9 @@ public class BackButton : MonoBehaviour
 			if(uIbuttonsStartScene[j] != null & sceneNames[j] != string.Empty)
 				EventDelegate.Add(uIbuttonsStartScene[j].onClick, delegate(){ StartScene(sceneNames[j]); });
 		}
-		wasCalled = false;
+		// A back action that loaded this scene leaves wasCalled set; it clears 0.5 s after the load,
+		// so a key still held as the scene opens runs no second action.
+		Invoke("SetWasCalledFalse", 0.5f);
     }
 		
 	public static void AddAction(Action action)

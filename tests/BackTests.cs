@@ -34,4 +34,13 @@ public class BackTests : Scenario
         Run("wait 1", "click BackBtn");
         Assert.True(Engine.QuitRequested);
     }
+
+    [Fact]
+    public void Job26_BackKeyStillDownAsMainLoadsRunsNoSecondAction()
+    {
+        Load(1);
+        Run("click ExtrasBtn", "wait 0.5", "click FileDialog/Cancel", "wait 0.5", "key Escape", "key Escape");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.False(Engine.QuitRequested);
+    }
 }
