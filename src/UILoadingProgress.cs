@@ -11,6 +11,8 @@ public class UILoadingProgress : MonoBehaviour {
 	public UIButton mBackgroud;
 	public List<EventDelegate> onShow;
 	public List<EventDelegate> onCancel;
+	// Set by the first OnCancel, so a second tap while closing pops no other screen's back action.
+	bool closing = false;
 
 	void Start () {
 		mBackgroud.GetComponent<UIWidget>().SetAnchor(UIRoot.list[0].transform);
@@ -32,9 +34,12 @@ public class UILoadingProgress : MonoBehaviour {
 	}
 
 	void OnCancel() {
+		if (closing) return;
+		closing = true;
 		var tween = GetComponent<TweenScale>();
 		var obj = this.gameObject;
-		EventDelegate.Add(tween.onFinished, delegate() {
+		// Set replaces the onShow handler, so only onCancel runs when the reverse tween ends.
+		EventDelegate.Set(tween.onFinished, delegate() {
 			EventDelegate.Execute(onCancel);
 
 			Destroy(obj);

@@ -152,6 +152,10 @@ public class ExtrasTests : Scenario
         Assert.Null(Find("LoadingProgress(Clone)"));
         Run("click LoadingBtn", "wait 0.5");
         Assert.NotNull(Find("LoadingProgress(Clone)"));
+        // A second tap while it closes leaves the file dialog's back action: back closes the dialog.
+        Run("click LoadingProgress(Clone)/Background", "click LoadingProgress(Clone)/Background", "wait 0.5", "key Escape", "wait 0.5");
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Null(Find("FileDialog"));
     }
 
     static string[] Slots() => new[] { "Weapon", "Shield", "Body", "Boots" }.Select(s => Get<UILabel>(s + "Slot/Label").text).ToArray();
