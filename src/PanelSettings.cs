@@ -7,7 +7,7 @@ public class PanelSettings : MonoBehaviour
 	void Start () 
 	{
 		// Init runs now and again after 0.5 s, presumably to pick up the background size once
-		// layout settles; Pad panels therefore get a second set of pads.
+		// layout settles; Pad panels get their pads on the first run only.
 		Invoke("Init",0.5f);
 		Init ();
 	}
@@ -43,7 +43,8 @@ public class PanelSettings : MonoBehaviour
 			transform.localPosition = new Vector2 (0, -1 * bg.GetComponent<UISprite> ().height / 2 - gameObject.GetComponent<UIWidget> ().height / 2);
 			GetComponent<TweenPosition> ().from = this.gameObject.transform.localPosition;
 			GetComponent<TweenPosition> ().to = new Vector2 (0, -1 * bg.GetComponent<UISprite> ().height / 2 + gameObject.GetComponent<UIWidget> ().height / 2);
-			GetComponent<PadCreator> ().PadCreation ();
+			if (GetComponentInChildren<Pad> (true) == null)
+				GetComponent<PadCreator> ().PadCreation ();
 		}
 	}
 }
