@@ -182,7 +182,7 @@ public class UIOpenFileDialog : MonoBehaviour
                     {
                         forbidden = true;
                     }
-                    string path_last = GetPostfixByPath(file_path[i]);
+                    string path_last = GetPostfixByPath(file_path[i]).ToLower();
                     // mp3 is listed everywhere except the macOS editor and player; wav is listed
                     // on every platform.
                     if ((path_last == "mp3" && Application.platform != RuntimePlatform.OSXEditor && Application.platform != RuntimePlatform.OSXPlayer) || path_last == "wav")
@@ -296,9 +296,9 @@ public class UIOpenFileDialog : MonoBehaviour
         
         
         AudioType type;
-        // Takes the text after the last dot, so a path with no dot yields the whole path and falls
-        // to UNKNOWN.
-        string format = path.Substring(path.LastIndexOf(".") + 1);
+        // Takes the text after the last dot, in lower case, so a path with no dot yields the whole
+        // path and falls to UNKNOWN.
+        string format = path.Substring(path.LastIndexOf(".") + 1).ToLower();
         switch (format)
         {
             case "mp3":

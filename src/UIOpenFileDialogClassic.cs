@@ -130,7 +130,7 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 					bool big_size = false;
 					if ( fi.Length > 38000000 ) { big_size = true; }
 
-					string ext = Path.GetExtension(files[i]);
+					string ext = Path.GetExtension(files[i]).ToLower();
 					if (ext == ".wav" || ext == ".mp3"){
 						if(!big_size){
 							var file = NGUITools.AddChild(ui_grid.gameObject, fileItem_prefab).GetComponent<UIButton>();

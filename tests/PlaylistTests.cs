@@ -88,6 +88,11 @@ public class PlaylistTests : MainFixture
         Assert.True(Lit("Right", 2));
         Assert.False(Lit("Right", 0));
         Assert.Equal("Pause", Sprite("RightControls/PlayBtn"));
+
+        // An upper-case extension is listed and played as well.
+        AddTrack("Right", "LOUD.WAV");
+        Run("click RightPlaylist/Scroll View/Grid/#3", "wait 0.5");
+        Assert.Equal("LOUD", Song("Right"));
     }
 
     [Fact]
