@@ -470,7 +470,7 @@ public class DiskControl : MonoBehaviour
     public void PitchEffect(float value)
     {
         Debug.Log("Pitch = " + value);
-        mixer.audioMixer.SetFloat("Pitch", value * (2));
+        mixer.audioMixer.SetFloat("Pitch", value * 2);
     }
 
     public void FlangerEffect(float value)
@@ -490,17 +490,17 @@ public class DiskControl : MonoBehaviour
 
     public void LowEffect(float value)
     {
-        mixer.audioMixer.SetFloat("Low", value * (2));
+        mixer.audioMixer.SetFloat("Low", value * 2);
     }
 
     public void MidEffect(float value)
     {
-        mixer.audioMixer.SetFloat("Mid", value * (2));
+        mixer.audioMixer.SetFloat("Mid", value * 2);
     }
 
     public void HighEffect(float value)
     {
-        mixer.audioMixer.SetFloat("High", value * (2));
+        mixer.audioMixer.SetFloat("High", value * 2);
     }
 
     /// <summary>

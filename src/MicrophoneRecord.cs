@@ -86,7 +86,7 @@ public class MicrophoneRecord : MonoBehaviour
                 recordingTime = Mathf.Clamp(recordingTime - Time.deltaTime, 0.05f, recordingTime);
                 // 44100 mono samples per second read back as stereo pairs at 22050 Hz; 2 s gives
                 // 88200 floats, or 44100 stereo frames.
-                float[] new_data = new float[((int)(44100 * recordingTime))];
+                float[] new_data = new float[(int)(44100 * recordingTime)];
                 Debug.Log("nexttrim" + new_data.Length);
                 clip.GetData(new_data, 0);
 

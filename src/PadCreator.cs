@@ -12,7 +12,7 @@ public class PadCreator : MonoBehaviour
 	{
 		for (int i = 0; i < 10; i++) 
 		{
-			GameObject pad = Instantiate (padPref) as GameObject;
+			GameObject pad = Instantiate (padPref);
 			pad.transform.parent = this.gameObject.transform;
 			pad.transform.localScale = Vector2.one;
 			pad.GetComponent<UISprite> ().width = gameObject.GetComponent<UIWidget> ().width / 10;

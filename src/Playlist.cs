@@ -33,7 +33,7 @@ public class Playlist : MonoBehaviour
 		}
 		for (int i = 0; i < root.GetComponent<SoundPack>().songs.Length/2; i++)
 		{
-			GameObject track = (GameObject)Instantiate (trackPrefab);
+			GameObject track = Instantiate (trackPrefab);
 			track.transform.parent = grid.transform;
 			track.transform.localScale = Vector2.one;
 			track.transform.localPosition = new Vector2 (0, 0);
@@ -57,7 +57,7 @@ public class Playlist : MonoBehaviour
 		}
 		for (int i = 0; i < root.GetComponent<SoundPack>().songs.Length/2; i++)
 		{
-			GameObject track = (GameObject)Instantiate (trackPrefab);
+			GameObject track = Instantiate (trackPrefab);
 			track.transform.parent = grid.transform;
 			track.transform.localScale = Vector2.one;
 			track.transform.localPosition = new Vector2 (0, 0);
@@ -88,7 +88,7 @@ public class Playlist : MonoBehaviour
 	}
 	public void CreateLoadedTrack(int Num)
 	{
-		GameObject track = (GameObject)Instantiate (trackLoadPrefab);
+		GameObject track = Instantiate (trackLoadPrefab);
 		track.transform.parent = grid.transform;
 		track.transform.localScale = Vector2.one;
 		track.transform.localPosition = new Vector2 (0, 0);

@@ -123,9 +123,9 @@ public class SaveWav : MonoBehaviour
 
             // Yields a frame only when the per-mille progress is a multiple of 20, so the UI
             // refreshes about every 2 %.
-            if (((int)(1000.0f * (float)(position) / (float)(total))) % 20 == 0)
+            if ((int)(1000.0f * position / total) % 20 == 0)
             {
-                progress = Mathf.Clamp((float)((100f * (40960 + position)) / (float)total), 0, 100);
+                progress = Mathf.Clamp(100f * (40960 + position) / total, 0, 100);
 				yield return null;
 			}
 		}  

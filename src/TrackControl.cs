@@ -44,7 +44,7 @@ public class TrackControl : MonoBehaviour {
 			disk.transform.parent.GetChild(2).transform.GetChild(0).GetComponent<ButtonsControl>().isPlaying = false;
 			disk.transform.parent.GetChild(2).transform.GetChild(0).GetComponent<ButtonsControl>().OnClick();
 		} else {
-			Invoke("CallForClick", (float)0.2);
+			Invoke("CallForClick", 0.2f);
 		}
 	}
 
@@ -92,7 +92,7 @@ public class TrackControl : MonoBehaviour {
 			child.GetComponent<TrackControl>().state = true;
 		}
 
-		GetComponent<UISprite>().color = new Color(0,(float)0.8,1);
+		GetComponent<UISprite>().color = new Color(0,0.8f,1);
 		GetComponent<TrackControl>().state = false;
 
 		Debug.Log ("yes");

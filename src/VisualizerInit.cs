@@ -229,7 +229,7 @@ public class VisualizerInit : MonoBehaviour
                 Vector3
                     V_pos = new Vector3(0, 0, 0);
                 GameObject
-                    V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity) as GameObject;
+                    V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity);
                 
                 V_Object.transform.parent = Obj_frame.transform;
                 V_Object.transform.localScale = new Vector3(1, 1, 1);
@@ -281,7 +281,7 @@ public class VisualizerInit : MonoBehaviour
             Vector3
                 V_pos = new Vector3(0, 0, 0);
             GameObject
-                V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity) as GameObject;
+                V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity);
             
             V_Object.transform.parent = Obj_frame.transform;
             V_Object.transform.localScale = new Vector3(1, 1, 1);
@@ -334,7 +334,7 @@ public class VisualizerInit : MonoBehaviour
                 Vector3
                     V_pos = new Vector3(0, 0, 0);
                 GameObject
-                    V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity) as GameObject;
+                    V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity);
                 
                 V_Object.transform.parent = Obj_frame.transform;
                 V_Object.transform.localScale = new Vector3(1, 1, 1);
@@ -381,7 +381,7 @@ public class VisualizerInit : MonoBehaviour
             Vector3
                 V_pos = new Vector3(0, 0, 0);
             GameObject
-                V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity) as GameObject;
+                V_Object = Instantiate(Obj_to_clone, V_pos, Quaternion.identity);
             
             V_Object.transform.parent = Obj_frame.transform;
             V_Object.transform.localScale = new Vector3(1, 1, 1);

@@ -131,7 +131,7 @@ public class WaveRenderer : MonoBehaviour {
 		int i;
 		// Repaints only the pixels from roughly the last 0.1 s before p, and at least one column,
 		// instead of redrawing everything.
-		for (int x = (int)Mathf.Clamp(p - (int)(1.0f + 0.1f/_audio.GetComponent<AudioSource>().clip.length * texture.width), 0, texture.width); x < Mathf.Clamp(p, 0, texture.width); x++) { 
+		for (int x = Mathf.Clamp(p - (int)(1.0f + 0.1f/_audio.GetComponent<AudioSource>().clip.length * texture.width), 0, texture.width); x < Mathf.Clamp(p, 0, texture.width); x++) { 
 			i = Mathf.Clamp(bufL * x / texture.width, 0, bufL); 
 			for (int tr = -h/2; tr <= h/2; tr++) {
 				if (x > p){ 
