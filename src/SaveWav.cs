@@ -153,8 +153,7 @@ public class SaveWav : MonoBehaviour
 		for (int i = 0; i < dataSource.Length; i++)
 		{
 			intData[i] = (short)(dataSource[i] * rescaleFactor);
-			byte[] byteArr = new byte[2];
-			byteArr = BitConverter.GetBytes(intData[i]);
+			byte[] byteArr = BitConverter.GetBytes(intData[i]);
 			byteArr.CopyTo(bytesData, i * 2);
 		}
 		fileStream.Write(bytesData, 0, bytesData.Length);
@@ -185,13 +184,13 @@ public class SaveWav : MonoBehaviour
 		fileStream.Write(subChunk1, 0, 4);
 		
 		UInt16 one = 1; 
-		UInt16 bitPerSample = 16;
+		UInt16 bitsPerSample = 16;
 		// The header always says stereo, so clips handed in must be two-channel for playback to
 		// sound right.
 		UInt16 channels = 2;
 		// Bytes per stereo 16-bit frame: 2 channels times 2 bytes, which also gives the byte rate,
 		// e.g. 22050 Hz is 88200 B/s.
-		UInt16 tique = 4;
+		UInt16 blockAlign = 4;
 		
 		Byte[] audioFormat = BitConverter.GetBytes(one);
 		fileStream.Write(audioFormat, 0, 2);
@@ -202,14 +201,12 @@ public class SaveWav : MonoBehaviour
 		Byte[] sampleRate = BitConverter.GetBytes(pintOutputRate);
 		fileStream.Write(sampleRate, 0, 4);
 		
-		Byte[] byteRate = BitConverter.GetBytes(pintOutputRate * tique);
+		Byte[] byteRate = BitConverter.GetBytes(pintOutputRate * blockAlign);
 		fileStream.Write(byteRate, 0, 4);
 		
-        UInt16 blockAlign = tique;
         Byte[] blockAl = BitConverter.GetBytes(blockAlign);
         fileStream.Write(blockAl, 0, 2);
 		
-        UInt16 bitsPerSample = bitPerSample;
         Byte[] bs = BitConverter.GetBytes(bitsPerSample);
         fileStream.Write(bs, 0, 2);
 		

@@ -89,9 +89,7 @@ public class UIKnob : MonoBehaviour {
   /// full range.
   /// </summary>
   void OnDrag (Vector2 delta) {
-    float tmp_val = delta.y * drag_amount;
-
-    value += tmp_val;
+    value += delta.y * drag_amount;
   }
 
 	/// <summary>

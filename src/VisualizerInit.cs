@@ -84,12 +84,7 @@ public class VisualizerInit : MonoBehaviour
     float
                 V_middle(float V_min, float V_max, int V_n, int V_n_max)
     {
-        float
-                    res;
-        
-        res = V_min + (V_max - V_min) * V_n / V_n_max;
-        
-        return res;
+        return V_min + (V_max - V_min) * V_n / V_n_max;
     }
 
     void
