@@ -49,7 +49,7 @@ public class SoundPack : MonoBehaviour
     /// preset(N+3). The array must be sized in the inspector to at least the folder's clip count,
     /// or the index overruns.
     /// </summary>
-    void LoadRes()
+    void LoadPreset1()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset4"))
@@ -63,7 +63,7 @@ public class SoundPack : MonoBehaviour
     /// <summary>
     /// Fills padSounds from the one-shot folder, with the same sizing rule as the preset arrays.
     /// </summary>
-    void LoadRes2()
+    void LoadPadSounds()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/Oneshots"))
@@ -73,7 +73,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes3()
+    void LoadPreset2()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset5"))
@@ -83,7 +83,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes4()
+    void LoadPreset3()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset6"))
@@ -93,7 +93,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes5()
+    void LoadPreset4()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset7"))
@@ -103,7 +103,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes6()
+    void LoadPreset5()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset8"))
@@ -113,7 +113,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes7()
+    void LoadPreset6()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset9"))
@@ -123,7 +123,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes8()
+    void LoadPreset7()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset10"))
@@ -133,7 +133,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes9()
+    void LoadPreset8()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset11"))
@@ -143,7 +143,7 @@ public class SoundPack : MonoBehaviour
         }
     }
 
-    void LoadRes10()
+    void LoadPreset9()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset12"))
@@ -154,7 +154,7 @@ public class SoundPack : MonoBehaviour
     }
 
 
-    void LoadRes11()
+    void LoadPreset10()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset13"))
@@ -165,7 +165,7 @@ public class SoundPack : MonoBehaviour
     }
 
 
-    void LoadRes12()
+    void LoadPreset11()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset14"))
@@ -176,7 +176,7 @@ public class SoundPack : MonoBehaviour
     }
 
 
-    void LoadRes13()
+    void LoadPreset12()
     {
         int i = 0;
         foreach (AudioClip file in Resources.LoadAll("Snd/preset15"))
@@ -197,8 +197,8 @@ public class SoundPack : MonoBehaviour
     /// </summary>
     void Start()
     {
-        LoadRes();
-        LoadRes2();
+        LoadPreset1();
+        LoadPadSounds();
         nameTrack = new List<string>();
         songs = new AudioClip[10];
 
@@ -273,7 +273,7 @@ public class SoundPack : MonoBehaviour
         // freed.
         Resources.UnloadUnusedAssets();
 
-        LoadRes();
+        LoadPreset1();
         
         // songs becomes an alias of the preset array, and nameTrack is rebuilt to hold one clip
         // name per slot in the same order.
@@ -343,7 +343,7 @@ public class SoundPack : MonoBehaviour
             // both sets at peak.
             Resources.UnloadUnusedAssets();
 
-            LoadRes3();
+            LoadPreset2();
             
             songs = new AudioClip[preset2.Length];
 
@@ -413,7 +413,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset3 is filled from folder preset6, following the N+3 mapping.
-            LoadRes4();
+            LoadPreset3();
 
             songs = new AudioClip[preset3.Length];
 
@@ -481,7 +481,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset4 is filled from folder preset7.
-            LoadRes5();
+            LoadPreset4();
             songs = new AudioClip[preset4.Length];
             songs = preset4;
             nameTrack = new List<string>();
@@ -547,7 +547,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset5 is filled from folder preset8.
-            LoadRes6();
+            LoadPreset5();
             songs = new AudioClip[preset5.Length];
             songs = preset5;
             nameTrack = new List<string>();
@@ -613,7 +613,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset6 is filled from folder preset9.
-            LoadRes7();
+            LoadPreset6();
             songs = new AudioClip[preset6.Length];
             songs = preset6;
             nameTrack = new List<string>();
@@ -679,7 +679,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset7 is filled from folder preset10.
-            LoadRes8();
+            LoadPreset7();
             songs = new AudioClip[preset7.Length];
             songs = preset7;
 
@@ -747,7 +747,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset8 is filled from folder preset11.
-            LoadRes9();
+            LoadPreset8();
             songs = new AudioClip[preset8.Length];
             songs = preset8;
 
@@ -816,7 +816,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset9 is filled from folder preset12.
-            LoadRes10();
+            LoadPreset9();
             songs = new AudioClip[preset9.Length];
             songs = preset9;
 
@@ -884,7 +884,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset10 is filled from folder preset13.
-            LoadRes11();
+            LoadPreset10();
             songs = new AudioClip[preset10.Length];
             songs = preset10;
             
@@ -948,7 +948,7 @@ public class SoundPack : MonoBehaviour
     Resources.UnloadUnusedAssets();
 
              // preset11 is filled from folder preset14.
-             LoadRes12();
+             LoadPreset11();
      songs = new AudioClip[preset11.Length];
      songs = preset11;
 
@@ -1012,7 +1012,7 @@ public class SoundPack : MonoBehaviour
             Resources.UnloadUnusedAssets();
 
             // preset12 is filled from folder preset15.
-            LoadRes13();
+            LoadPreset12();
             songs = new AudioClip[preset12.Length];
             songs = preset12;
 
@@ -1099,7 +1099,7 @@ public class SoundPack : MonoBehaviour
 
     // Загрузка треков
 
-    IEnumerator LoadAudioFile2(string path)
+    IEnumerator LoadTrackDuration(string path)
     {
 
         string type = string.Empty;
@@ -1168,11 +1168,11 @@ public class SoundPack : MonoBehaviour
             // The dialog instance is found by the name Unity gives a prefab clone. If another
             // object named "PopupOpenFile(Clone)" exists, it may be picked instead.
             pathLoadTrack.Add(GameObject.Find("PopupOpenFile(Clone)").GetComponent<UIOpenFileDialogClassic>().filePath);
-            // ff ends as the 1-based position of the last '/', which is the index just past it.
-            // For "/sdcard/Music/a.mp3", ff is 13 and Substring(13) is "a.mp3". With no '/', ff
-            // stays 0 and the whole path is kept.
+            // nameStart ends as the 1-based position of the last '/', which is the index just past
+            // it. For "/sdcard/Music/a.mp3", nameStart is 13 and Substring(13) is "a.mp3". With no
+            // '/', nameStart stays 0 and the whole path is kept.
             int charr = 0;
-            int ff = 0;
+            int nameStart = 0;
             char mychar;
             String str = GameObject.Find("PopupOpenFile(Clone)").GetComponent<UIOpenFileDialogClassic>().filePath;
             for (int i = 0; i < str.Length; i++)
@@ -1181,12 +1181,12 @@ public class SoundPack : MonoBehaviour
                 charr++;
                 if (mychar == '/')
                 {
-                    ff = charr;
+                    nameStart = charr;
                 }
             }
             Debug.Log("charr" + charr);
-            nameLoadTrack.Add(GameObject.Find("PopupOpenFile(Clone)").GetComponent<UIOpenFileDialogClassic>().filePath.Substring(ff));
-            StartCoroutine(LoadAudioFile2(GameObject.Find("PopupOpenFile(Clone)").GetComponent<UIOpenFileDialogClassic>().filePath));
+            nameLoadTrack.Add(GameObject.Find("PopupOpenFile(Clone)").GetComponent<UIOpenFileDialogClassic>().filePath.Substring(nameStart));
+            StartCoroutine(LoadTrackDuration(GameObject.Find("PopupOpenFile(Clone)").GetComponent<UIOpenFileDialogClassic>().filePath));
             // namePressedBtn must be set by the button that opened the dialog. Any value other
             // than "RightAddTrackBtn" sends the track to the left side.
             if (namePressedBtn == "RightAddTrackBtn")
