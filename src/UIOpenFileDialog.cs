@@ -40,7 +40,7 @@ public class UIOpenFileDialog : MonoBehaviour
     /// idle.
     /// </summary>
     int
-                doAlpha;
+                relayoutStep;
 
     /// <summary>
     /// Set by the first OnCancel, so later calls (a second tap, a load that ends while closing)
@@ -80,16 +80,16 @@ public class UIOpenFileDialog : MonoBehaviour
     {
         // The grid is repositioned one frame after DirLoad so that children destroyed in
         // ClearScrollView are really gone.
-        if (doAlpha == 1)
-            doAlpha++;
+        if (relayoutStep == 1)
+            relayoutStep++;
         else
         {
-            if (doAlpha == 2)
+            if (relayoutStep == 2)
             {
                 ui_grid.Reposition();
                 scrollView.ResetPosition();
                 scrollView.UpdateScrollbars();
-                doAlpha = 0;
+                relayoutStep = 0;
             }
         }
     }
@@ -206,7 +206,7 @@ public class UIOpenFileDialog : MonoBehaviour
                     }
                 }
     
-            doAlpha = 1;
+            relayoutStep = 1;
         }
         catch (System.UnauthorizedAccessException ex)
         {

@@ -22,7 +22,7 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 
 	private UIScrollView scrollView;
 
-	int doAlpha = 0;
+	int relayoutStep = 0;
 	// Set by the first OnCancel, so a second tap while the dialog closes picks no file twice
 	// and pops no other screen's back action.
 	bool closing = false;
@@ -50,12 +50,12 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 	}
 
 	void Update() {
-		if (doAlpha == 1) doAlpha += 1;
-		else if (doAlpha == 2) {
+		if (relayoutStep == 1) relayoutStep += 1;
+		else if (relayoutStep == 2) {
 			ui_grid.Reposition();
 			scrollView.ResetPosition();
 			scrollView.UpdateScrollbars();
-			doAlpha = 0;
+			relayoutStep = 0;
 		}
 	}
 
@@ -151,7 +151,7 @@ public class UIOpenFileDialogClassic : MonoBehaviour {
 			}
 
 
-			doAlpha = 1;
+			relayoutStep = 1;
 		}
 		catch( System.UnauthorizedAccessException e) 
 		{
