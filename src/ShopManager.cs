@@ -43,7 +43,7 @@ public abstract class ShopManager : MonoBehaviour
 
         if (LaunchScreenManager.GetStoreStatus())
         {
-            OpenShopAndBuy(2);
+            OpenShopAndBuy((int)PackType.FullPackage);
         }
 
         StartCoroutine(UpdatePrice());
