@@ -59,21 +59,21 @@ public class WaveRenderer : MonoBehaviour {
 						// interleaved, so a chunk mixes samples from all channels.
 						int buf_len_track = _Alldata.Length / bufL;
 
-						for (int LL = 0; LL < bufL; LL++) { 
+						for (int bar = 0; bar < bufL; bar++) { 
 			
-								float z = 0; 
+								float mean = 0; 
 								{ 
 										for (int tr = 0; tr < buf_len_track; tr++) { 
-												if (LL * buf_len_track + tr >= _Alldata.Length) {break;}
-												float nowFloat = _Alldata [LL * buf_len_track + tr]; 
+												if (bar * buf_len_track + tr >= _Alldata.Length) {break;}
+												float nowFloat = _Alldata [bar * buf_len_track + tr]; 
 												if (Mathf.Abs (nowFloat) > 0.0f) { 
-														z += Mathf.Abs (nowFloat) / buf_len_track;}
+														mean += Mathf.Abs (nowFloat) / buf_len_track;}
 										} 
 								} 
 			
 								// The mean is scaled to the texture height and capped at half of
 								// it, so a mean of 1 fills the full height.
-								waveData [LL] = Mathf.Clamp (h / 2 * z * 2, -h / 2, h / 2);
+								waveData [bar] = Mathf.Clamp (h / 2 * mean * 2, -h / 2, h / 2);
 						} 
 				} catch (System.NullReferenceException e) {
 				
