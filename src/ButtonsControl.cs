@@ -166,7 +166,7 @@ public class ButtonsControl : MonoBehaviour
             if (!isPlaying)
             {
                 isPlaying = true;
-                dopObj3.GetComponent<AudioListenerRecorder>().StartRecording();;
+                dopObj3.GetComponent<AudioListenerRecorder>().StartRecording();
                 GetComponent<UISprite>().spriteName = on;
             }
             else
